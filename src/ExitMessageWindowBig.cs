@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExitMessageWindowBig : MonoBehaviour
+{
+    public void QuitWindow()
+    {
+        Destroy(gameObject);
+    }
+}
