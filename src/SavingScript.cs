@@ -174,7 +174,7 @@ public class SavingScript : MonoBehaviour
         SaveSystem.SetInt(name, integer);
     }
 
-    public int LoadInt(string name, int defaultValue)
+    public int LoadInt(string name, int defaultValue = 0)
     {
         int defaultNum = defaultValue;
         return SaveSystem.GetInt(name, defaultNum);

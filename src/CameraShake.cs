@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraShake : MonoBehaviour
+{
+    public static void Shake(float duration, float magnitude) { }
+}
