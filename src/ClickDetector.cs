@@ -96,6 +96,7 @@ public class ClickDetector : MonoBehaviour
 
     void Update()
     {
+        CheckBackExit();
         if (dataC.mapPanelOpen == false && canMove && smoothMovement == false)
         {
             CameraMovement();

@@ -28,6 +28,11 @@ public class MapMovement : MonoBehaviour
         prestigeSystem = FindObjectOfType<PrestigeSystem>();
     }
 
+    void Update()
+    {
+        Movement();
+    }
+
     //Movement Implementation
     void Movement()
     {

@@ -61,6 +61,7 @@ public class MyADManager : MonoBehaviour, IRewardedVideoAdListener
         upgradescontroller = Upgradescontroller.Instance;
         newTVadWindow = tvAdWindow.GetComponent<NewTVadWindow>();
         StartCoroutine(VideoFinishedCheck());
+        StartCoroutine(VideoFailedCheck());
     }
 
     void Update()

@@ -57,6 +57,7 @@ public class SavingScript : MonoBehaviour
         dataC = DataContainer.Instance;
         notifications = Notifications.Instance;
 
+        LoadSimpleTime();
         LoadAllData();
 
         dataC.LoadFloors();

@@ -48,13 +48,19 @@ namespace UnityEngine.Events
             {
                 if (call.target == null) continue;
                 object[] args = call.hasArgument ? new[] { call.argument } : dynamicArguments;
-                MethodInfo method = null;
-                for (Type t = call.target.GetType(); t != null && method == null; t = t.BaseType)
-                    method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == call.methodName && m.GetParameters().Length == args.Length);
+                MethodInfo method = Find(call.target.GetType(), call.methodName, args.Length);
+                if (method == null && !call.hasArgument) method = Find(call.target.GetType(), call.methodName, (args = new object[0]).Length);
                 if (method == null) { Debug.LogError("No method " + call.methodName + " on " + call.target.name); continue; }
                 Call(() => method.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, args, null));
             }
+        }
+
+        static MethodInfo Find(Type type, string name, int parameters)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == name && m.GetParameters().Length == parameters) return m;
+            return null;
         }
     }
 
@@ -161,14 +167,24 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
+        [Serializable]
+        public class SliderEvent : UnityEvent<float> { }
+
         public float minValue = 0f;
         public float maxValue = 1f;
+        public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_Value;
 
         public float value
         {
             get => m_Value;
-            set => m_Value = Mathf.Clamp(value, minValue, maxValue);
+            set
+            {
+                value = Mathf.Clamp(value, minValue, maxValue);
+                if (m_Value == value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
         }
     }
 
