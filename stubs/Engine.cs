@@ -17,6 +17,7 @@ namespace UnityEngine
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
         static readonly List<BoxCollider2D> colliders = new List<BoxCollider2D>();
+        static readonly List<Component> updaters = new List<Component>();     // components with Update or OnGUI
         static readonly List<Component> pendingStart = new List<Component>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour target, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
@@ -42,6 +43,9 @@ namespace UnityEngine
 
         // The labels OnGUI drew in the last frame.
         public static readonly List<string> GuiLabels = new List<string>();
+
+        // Every exception a script threw (logged, and the frame went on).
+        public static readonly List<Exception> LoggedExceptions = new List<Exception>();
 
         public static IReadOnlyList<GameObject> Objects => objects;
 
@@ -79,6 +83,7 @@ namespace UnityEngine
                 foreach (Component c in o.components)
                 {
                     components.Remove(c);
+                    updaters.Remove(c);
                     if (c is BoxCollider2D box) colliders.Remove(box);
                 }
             }
@@ -94,12 +99,13 @@ namespace UnityEngine
             Triggers();
             if (MouseButtonDown) MouseDown();
             RunStarts();
-            foreach (Component c in components.ToList())
+            List<Component> running = updaters.ToList();
+            foreach (Component c in running)
                 if (c.started && Live(c)) Send(c, "Update");
             StepCoroutines();
             RunInvokes();
             GuiLabels.Clear();
-            foreach (Component c in components.ToList())
+            foreach (Component c in running)
                 if (c.started && Live(c)) Send(c, "OnGUI");
             EndOfFrame();
         }
@@ -129,8 +135,8 @@ namespace UnityEngine
         {
             foreach (GameObject o in objects.ToList())
                 if (o.transform.parent == null && !o.destroyed) DestroyNow(o);
-            objects.Clear(); components.Clear(); colliders.Clear(); pendingStart.Clear();
-            coroutines.Clear(); invokes.Clear(); destroys.Clear(); touching.Clear(); GuiLabels.Clear();
+            objects.Clear(); components.Clear(); colliders.Clear(); updaters.Clear(); pendingStart.Clear();
+            coroutines.Clear(); invokes.Clear(); destroys.Clear(); touching.Clear(); GuiLabels.Clear(); LoggedExceptions.Clear();
             Loaded = HasQuit = loadRequested = quitRequested = false;
             now = 0; FrameCount = 0; deltaTime = 0;
             Touches = new Touch[0]; MouseButtonDown = false; KeysDown.Clear(); PointerOverUI = false;
@@ -150,6 +156,7 @@ namespace UnityEngine
             if (!c.gameObject.inScene) return;
             components.Add(c);
             if (c is BoxCollider2D box) colliders.Add(box);
+            if (FindMethod(c.GetType(), "Update", 0) != null || FindMethod(c.GetType(), "OnGUI", 0) != null) updaters.Add(c);
             if (Loaded && !building && c.gameObject.activeState) Enable(c);
         }
 
@@ -307,6 +314,7 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             components.RemoveAll(c => c.destroyed);
             colliders.RemoveAll(c => c.destroyed);
+            updaters.RemoveAll(c => c.destroyed);
             coroutines.RemoveAll(c => c.stopped);
             invokes.RemoveAll(i => i.target.destroyed);
             touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);

@@ -32,7 +32,8 @@ namespace I2.Loc
 
         static readonly LanguageSourceData source = new LanguageSourceData();
         static bool loaded;
-        static readonly HashSet<string> warnedMissing = new HashSet<string>();
+        // "Language: term" for each term asked for that the file lacks.
+        public static readonly HashSet<string> MissingTerms = new HashSet<string>();
 
         public static readonly List<LanguageSourceData> Sources = new List<LanguageSourceData>();
         public static readonly List<ILocalizationParamsManager> ParamManagers = new List<ILocalizationParamsManager>();
@@ -94,7 +95,7 @@ namespace I2.Loc
             int column = source.Languages.IndexOf(language);
             if (source.Terms.TryGetValue(Term, out string[] texts) && column >= 0 && texts[column] != "")
                 return texts[column];
-            if (warnedMissing.Add(language + "\n" + Term))
+            if (MissingTerms.Add(language + ": " + Term))
                 Debug.LogWarning("I2 Localization: no " + language + " text for term: " + Term);
             return Term;
         }

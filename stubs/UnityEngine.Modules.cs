@@ -54,7 +54,11 @@ namespace UnityEngine
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
+        public static void LogException(Exception exception)
+        {
+            Engine.LoggedExceptions.Add(exception);
+            Console.Error.WriteLine("Exception: " + exception);
+        }
     }
 
     // Kept in a file in persistentDataPath, written on every set.

@@ -1,0 +1,54 @@
+// Starts the game the way the example does, in a save folder of its own, and drives it with the
+// example's commands.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class TestGame : IDisposable
+{
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+
+    public TestGame()
+    {
+        Start();
+    }
+
+    public void Start()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Folder);
+        Engine.Reset();
+        UnityEngine.Random.InitState(7);
+        Host.Out = output;
+        Engine.RegisterScene(GameScene.Build);
+        Engine.LoadScene();
+        Engine.Frame();
+    }
+
+    // Quits (OnApplicationQuit) and starts again with the same save folder.
+    public void Restart()
+    {
+        Engine.Quit();
+        Start();
+    }
+
+    // Runs the example's command; returns what it printed.
+    public string Do(string command)
+    {
+        output.GetStringBuilder().Clear();
+        Host.Execute(command);
+        return output.ToString();
+    }
+
+    public string Screen => Host.Screen();
+    public DataContainer Data => DataContainer.Instance;
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Directory.Delete(Folder, true);
+    }
+}
