@@ -120,7 +120,7 @@ public static partial class GameScene
                 row.text_description = Text("Description", rowButton.gameObject);
             }
 
-            staff.lock_image = Ui("Lock", panelStaff);
+            staff.lock_image = Cover(Ui("Lock", panelStaff));
             Text("Text", staff.lock_image, "CLOTHING STORE LVL 5");
             staff.newEmployeeWindow_prefab = NewEmployeeWindowPrefab();
             staff.assignEmployee_prefab = AssignEmployeeWindowPrefab();
@@ -238,7 +238,7 @@ public static partial class GameScene
                 row.text_description = Text("Description", row.gameObject);
             }
 
-            bonuses.lock_image = Ui("Lock", panelBonuses);
+            bonuses.lock_image = Cover(Ui("Lock", panelBonuses));
             Text("Text", bonuses.lock_image, "ARCADE LVL 5");
             bonuses.newBonusWindow_prefab = NewBonusWindowPrefab();
         }

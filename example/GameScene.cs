@@ -47,7 +47,6 @@ public static partial class GameScene
         dataC = Obj("Data", managers).AddComponent<DataContainer>();
         canvas = Ui("Canvas", null);
         ui = canvas.AddComponent<UI>();
-        hud = Ui("HUD", canvas);
         quests = Obj("Quests", managers).AddComponent<QuestSystem>();
         Obj("PlatformAchievements", managers).AddComponent<SystemAchievementsManager>();
         sound = Obj("Sound", managers).AddComponent<SoundController>();
@@ -61,6 +60,7 @@ public static partial class GameScene
         panelBonuses = Panel("Bonuses", false);
         panelStore = Panel("Store", false);
         panelSettings = Panel("Settings", false);
+        hud = Ui("HUD", canvas);
 
         BuildBusinesses();
         BuildCamera();

@@ -67,22 +67,56 @@ public static class Host
         return true;
     }
 
-    // Finds the active object named NAME, or whose path ends with NAME ("Parent/Child"); null and
-    // one line said when there is none or more than one.
+    // Finds the active object named NAME, or whose path ends with NAME ("Parent/Child"); NAME#n
+    // picks the n-th of several on screen (clones share their names). Null, and one line said,
+    // when there is none or more than one.
     public static GameObject Find(string name, bool ui)
     {
+        int pick = 0;
+        int mark = name.LastIndexOf('#');
+        if (mark > 0 && int.TryParse(name.Substring(mark + 1), out pick)) name = name.Substring(0, mark);
         List<GameObject> found = ActiveObjects()
             .Where(o => (o.transform is RectTransform) == ui && ("/" + PathOf(o)).EndsWith("/" + name))
             .ToList();
-        if (found.Count == 1) return found[0];
-        Out.WriteLine(found.Count == 0 ? "unknown name: " + name : "ambiguous name: " + name + " (" + string.Join(", ", found.Select(PathOf)) + ")");
+        if (pick > 0 && pick <= found.Count) return found[pick - 1];
+        if (found.Count == 1 && pick <= 1) return found[0];
+        Out.WriteLine(found.Count == 0 || pick > 0 ? "unknown name: " + name + (pick > 0 ? "#" + pick : "")
+            : "ambiguous name: " + name + " (" + found.Count + " on screen: " + name + "#1 .. #" + found.Count + ")");
         return null;
+    }
+
+    // A later-drawn image whose rect holds the object's point takes its taps, as Unity's raycast.
+    static GameObject CoveredBy(GameObject target)
+    {
+        Vector3 point = target.transform.position;
+        bool above = false;
+        foreach (GameObject o in ActiveObjects())
+        {
+            if (o == target) above = true;
+            else if (above && !Inside(o, target) && o.GetComponent<Image>() != null && o.transform is RectTransform rect
+                && Math.Abs(point.x - o.transform.position.x) * 2 < rect.sizeDelta.x && Math.Abs(point.y - o.transform.position.y) * 2 < rect.sizeDelta.y)
+                return o;
+        }
+        return null;
+    }
+
+    static bool Inside(GameObject o, GameObject parent)
+    {
+        for (Transform t = o.transform; t != null; t = t.parent)
+            if (t == parent.transform) return true;
+        return false;
     }
 
     public static void Tap(string name)
     {
         GameObject target = Find(name, true);
         if (target == null) return;
+        GameObject cover = CoveredBy(target);
+        if (cover != null)
+        {
+            Out.WriteLine("covered by " + PathOf(cover));
+            return;
+        }
         Button button = target.GetComponent<Button>();
         if (button != null && !button.IsInteractable())
         {

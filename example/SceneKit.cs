@@ -57,6 +57,14 @@ public static class SceneKit
         else button.onClick.AddPersistentListener(target, method, argument);
     }
 
+    // Makes a UI object an overlay that takes the taps on everything under it (a lock's picture).
+    public static GameObject Cover(GameObject o)
+    {
+        o.AddComponent<Image>();
+        ((RectTransform)o.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        return o;
+    }
+
     // Sets an inspector field, private [SerializeField] ones too.
     public static void Set(object target, string field, object value)
     {

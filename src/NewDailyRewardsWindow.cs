@@ -93,7 +93,7 @@ public class NewDailyRewardsWIndow : MonoBehaviour
 
     public void Exit()
     {
-        if (dataC.newDayPanelsCollected[dataC.daysInARow] == 1)
+        if (dataC.newDayPanelsCollected[Mathf.Min(dataC.daysInARow, 7)] == 1)
         {
             ui.dailyRewardButton_anim.SetTrigger("popup_off");
         }

@@ -91,6 +91,7 @@ namespace I2.Loc
         // lacks the term or has no text for it in that language.
         public static string GetTranslation(string Term)
         {
+            if (Term == "") return "";
             string language = CurrentLanguage;
             int column = source.Languages.IndexOf(language);
             if (source.Terms.TryGetValue(Term, out string[] texts) && column >= 0 && texts[column] != "")

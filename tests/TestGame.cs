@@ -28,10 +28,16 @@ public sealed class TestGame : IDisposable
         Engine.Frame();
     }
 
-    // Quits (OnApplicationQuit) and starts again with the same save folder.
-    public void Restart()
+    // Quits (OnApplicationQuit) and starts again with the same save folder, as if the player had
+    // been away that long since the last save.
+    public void Restart(double hoursAway = 0)
     {
         Engine.Quit();
+        if (hoursAway > 0)
+        {
+            SaveSystem.SetString("DateString", DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
+            SaveSystem.SaveToDisk();
+        }
         Start();
     }
 
