@@ -177,7 +177,7 @@ public class NewBusinessTimePanel : MonoBehaviour
             }
 
             taps ++;
-            income_all += income_perTap * dataC.b_Time_multiplier;
+            income_all += income_perTap;
 
             text_tapCount.text = taps.ToString() + " " + LocalizationManager.GetTranslation("TAPS");
             text_money.text = "<sprite=2> " + ui.IntegerSystem(income_all, true);

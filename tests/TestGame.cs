@@ -11,6 +11,7 @@ public sealed class TestGame : IDisposable
 {
     public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     readonly StringWriter output = new StringWriter();
+    readonly TextWriter console = Console.Out;
 
     public TestGame()
     {
@@ -23,6 +24,7 @@ public sealed class TestGame : IDisposable
         Engine.Reset();
         UnityEngine.Random.InitState(7);
         Host.Out = output;
+        Console.SetOut(output);   // the stand-ins print there too (opened URLs, the achievements view)
         Engine.RegisterScene(GameScene.Build);
         Engine.LoadScene();
         Engine.Frame();
@@ -41,7 +43,7 @@ public sealed class TestGame : IDisposable
         Start();
     }
 
-    // Runs the example's command; returns what it printed.
+    // Runs the example's command; returns what it (and the stand-ins) printed.
     public string Do(string command)
     {
         output.GetStringBuilder().Clear();
@@ -55,6 +57,7 @@ public sealed class TestGame : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        Console.SetOut(console);
         Directory.Delete(Folder, true);
     }
 }
