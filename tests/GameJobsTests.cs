@@ -18,21 +18,6 @@ public class GameJobsTests
 
     static Vector3 CameraAt => Camera.main.transform.position;
 
-    static void SetMoney(TestGame game, double money)
-    {
-        game.Data.money = money;
-        game.Data.UpdateMoneyText();
-        game.Do("wait 1"); // the panels' price check enables the buttons again
-    }
-
-    // Tutorial 0 to its end: its two waiting steps take a press (and buy the apartment).
-    static void FinishFirstTutorial(TestGame game)
-    {
-        foreach (string command in new[] { "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK", "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK" })
-            Assert.Equal("", game.Do(command));
-        Assert.DoesNotContain("TutorialWindow0", game.Screen);
-    }
-
     [Fact]
     public void NewGameShowsTheHudAndTheFirstBusinessOnly()
     {
@@ -69,7 +54,7 @@ public class GameJobsTests
         Assert.Equal(1, game.Data.buildings[0].lvl);
 
         // Level 25: the production time halves, and a second floor with its person comes.
-        SetMoney(game, 1000);
+        game.SetMoney(1000);
         for (int i = 0; i < 24; i++)
             game.Do("tap Apartment/Upgrade");
         Assert.Contains("Apartment/Level: 25", game.Screen);
@@ -83,7 +68,7 @@ public class GameJobsTests
     public void MultiplierCyclesAndBuysThatManyLevels()
     {
         using var game = new TestGame();
-        SetMoney(game, 1000);
+        game.SetMoney(1000);
         game.Do("tap Multiplier");
         string screen = game.Screen;
         Assert.Contains("Canvas/HUD/Multiplier/Label: X10", screen);
@@ -128,7 +113,7 @@ public class GameJobsTests
         Assert.Contains("Canvas/HUD/Money: <sprite=2> 1.01", game.Screen);
 
         // Each business to level 25 (its first master level): the ALL level rises and income doubles.
-        SetMoney(game, 1e15);
+        game.SetMoney(1e15);
         for (int b = 0; b < 10; b++)
             for (int i = game.Data.buildings[b].lvl; i < 25; i++)
                 Assert.Equal("", game.Do("tap " + GameScene.BusinessNames[b] + "/Upgrade"));
@@ -143,7 +128,7 @@ public class GameJobsTests
     {
         using var game = new TestGame();
         game.Do("tap Apartment/Upgrade");
-        SetMoney(game, 100);
+        game.SetMoney(100);
         game.Do("tap Office/Upgrade");
         game.Data.diamonds = 7;
         game.Do("tap OpenSettings");
@@ -256,8 +241,8 @@ public class GameJobsTests
     public void WorldPersonsCloudsAndConstructionSiteLive()
     {
         using var game = new TestGame();
-        FinishFirstTutorial(game);
-        SetMoney(game, 1000);
+        game.FinishFirstTutorial();
+        game.SetMoney(1000);
         for (int i = 1; i < 25; i++)
             game.Do("tap Apartment/Upgrade");
         Vector3 cloud = Live("FirstCloud0")[0].transform.position;
@@ -280,7 +265,7 @@ public class GameJobsTests
     public void CameraDragsWithinBoundsAndFollowsPurchases()
     {
         using var game = new TestGame();
-        FinishFirstTutorial(game);
+        game.FinishFirstTutorial();
         game.Do("wait 3"); // the camera's move to the bought tower and the floor's shake are over
         game.Do("drag 300 960 900 1200"); // the finger goes right and up: the camera cannot go left
         Assert.Equal(new Vector3(0, -174, -10), CameraAt);
@@ -293,7 +278,7 @@ public class GameJobsTests
         game.Do("wait 1");
         Assert.Equal(2565, CameraAt.x);
 
-        SetMoney(game, 100);
+        game.SetMoney(100);
         game.Do("tap Office/Upgrade");
         game.Do("wait 3");
         Assert.InRange(CameraAt.x, 285 - 6, 285 + 6); // at the office, give or take the shake
@@ -387,7 +372,7 @@ public class GameJobsTests
 
         // At prestige 2 the next floor comes at level 50, not 25; the roof climbs on top of it.
         game.Data.prestigeLvl = 2;
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         for (int i = 1; i < 25; i++)
             game.Do("tap Apartment/Upgrade");
         Assert.Single(Live("Floor(Clone)"));

@@ -9,35 +9,12 @@ using Xunit;
 
 public class PanelJobsTests
 {
-    // A new game past its first tutorial: the highlighted taps buy the apartment, OK ends the rest.
+    // A new game past its first tutorial.
     static TestGame Started()
     {
         var game = new TestGame();
-        foreach (string command in new[] { "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK", "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK" })
-            game.Do(command);
+        game.FinishFirstTutorial();
         return game;
-    }
-
-    // Quits and starts again with the daily gift last given that many hours ago.
-    static void RestartWithGiftDate(TestGame game, double hoursAgo)
-    {
-        Engine.Quit();
-        SaveSystem.SetString("GiftDateString", DateTime.Now.AddHours(-hoursAgo).ToBinary().ToString());
-        SaveSystem.SaveToDisk();
-        game.Start();
-    }
-
-    static void SetMoney(TestGame game, double money)
-    {
-        game.Data.money = money;
-        game.Data.UpdateMoneyText();
-        game.Do("wait 1");
-    }
-
-    static void SetDiamonds(TestGame game, double diamonds)
-    {
-        game.Data.diamonds = diamonds;
-        game.Data.UpdateDiamondsText();
     }
 
     static StaffPanelController.Employee Employee(int building, int type1, int amount1, int type2 = 3, int amount2 = 1) =>
@@ -53,7 +30,7 @@ public class PanelJobsTests
     public void UpgradeRunsItsTimerThenRaisesTheLevelAndDoublesTheIncome()
     {
         using var game = Started();
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         game.Do("tap OpenUpgrades");
         double income = game.Data.buildings[0].income;
 
@@ -78,14 +55,14 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[9].lvl = 1;
-        SetMoney(game, 0);
+        game.SetMoney(0);
         game.Do("tap OpenUpgrades");
 
         game.Do("tap UpgradeRow(Clone)/Upgrade#2");
         Assert.Contains(Message("NOT ENOUGH MONEY"), game.Screen);
         Assert.DoesNotContain("FinishNow", game.Screen);
 
-        SetMoney(game, 1e17);
+        game.SetMoney(1e17);
         game.Do("tap MessageWindow(Clone)/OK");
         game.Do("tap UpgradeRow(Clone)/Upgrade#2");
         game.Do("wait 61");
@@ -96,7 +73,7 @@ public class PanelJobsTests
     public void FinishNowEndsTheUpgradeWithAnAdOrATicket()
     {
         using var game = Started();
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         game.Data.ad_tickets = 0;
         game.Do("tap OpenUpgrades");
 
@@ -117,7 +94,7 @@ public class PanelJobsTests
     public void RunningUpgradeContinuesAfterARestartLessTheTimeAway()
     {
         using var game = Started();
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         game.Do("tap OpenUpgrades");
         game.Do("tap UpgradeRow(Clone)/Upgrade");
         game.Do("wait 31");
@@ -144,7 +121,7 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[7].lvl = 5;
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         game.Do("tap OpenStaff");
         int persons = game.Data.numberOfPersons;
         Assert.Contains("Staff/HireMoney/Price: <sprite=2> 300.00K", game.Screen);
@@ -168,8 +145,8 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[7].lvl = 5;
-        SetMoney(game, 0);
-        SetDiamonds(game, 0);
+        game.SetMoney(0);
+        game.SetDiamonds(0);
         game.Do("tap OpenStaff");
 
         game.Do("tap HireMoney");
@@ -180,7 +157,7 @@ public class PanelJobsTests
         game.Do("tap DiamondsWindow/Close");
         Assert.Empty(StaffPanelController.Instance.employees);
 
-        SetDiamonds(game, 600);
+        game.SetDiamonds(600);
         game.Do("tap HireBasic");
         game.Do("tap NewEmployee/OK");
         game.Do("tap HireAdvanced");
@@ -265,7 +242,7 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[8].lvl = 5;
-        SetDiamonds(game, 300);
+        game.SetDiamonds(300);
         game.Do("tap OpenBonuses");
         var bonuses = BonusesPanelController.Instance.bonuses;
 
@@ -294,7 +271,7 @@ public class PanelJobsTests
         foreach (int b in new[] { 0, 8 })
             bonuses[b].bonus_value = new System.Collections.Generic.List<int> { 30, 30, 20 };
         float[] times = game.Data.buildings.Select(b => b.productionTime).ToArray();
-        SetDiamonds(game, 0);
+        game.SetDiamonds(0);
         game.Data.boxes_bonus = 1;
         game.Do("tap OpenBonuses");
 
@@ -322,13 +299,13 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[1].lvl = 49;
-        SetMoney(game, 1e12);
+        game.SetMoney(1e12);
         Assert.DoesNotContain("HUD/DailyReward", game.Screen);
         game.Do("tap Office/Upgrade");
         Assert.Contains("[Canvas/HUD/DailyReward]", game.Screen);
         game.Do("wait 31");
 
-        RestartWithGiftDate(game, 25);
+        game.Restart(giftHoursAgo: 25);
         game.Do("tap HUD/DailyReward");
         string screen = game.Screen;
         Assert.Contains("[Canvas/DailyRewards/Days/Day1]\n", screen);
@@ -351,7 +328,7 @@ public class PanelJobsTests
         game.Data.buildings[1].lvl = 50;
         game.Data.daysInARow = 6;
         game.Do("wait 31");
-        RestartWithGiftDate(game, 25);
+        game.Restart(giftHoursAgo: 25);
         game.Do("tap HUD/DailyReward");
         int tickets = game.Data.ad_tickets;
         game.Do("tap Day2");
@@ -363,7 +340,7 @@ public class PanelJobsTests
         game.Do("tap DailyRewards/Close");
 
         // Day 8: the over-7-days panel, 5 diamonds and a bonus box; the window still closes.
-        RestartWithGiftDate(game, 25);
+        game.Restart(giftHoursAgo: 25);
         game.Do("tap HUD/DailyReward");
         Assert.DoesNotContain("Days/Day1", game.Screen);
         double diamonds = game.Data.diamonds;
@@ -375,7 +352,7 @@ public class PanelJobsTests
         Assert.DoesNotContain("DailyRewards", game.Screen);
 
         // Two days away: the streak starts again and nothing is claimed.
-        RestartWithGiftDate(game, 50);
+        game.Restart(giftHoursAgo: 50);
         Assert.Equal(0, game.Data.daysInARow);
         game.Do("tap HUD/DailyReward");
         Assert.Contains("[Canvas/DailyRewards/Days/Day1] [disabled]", game.Screen);
@@ -421,7 +398,7 @@ public class PanelJobsTests
         using var game = Started();
         game.Data.buildings[7].lvl = 5;
         game.Data.buildings[8].lvl = 5;
-        SetMoney(game, 1e6);
+        game.SetMoney(1e6);
         game.Data.ad_tickets = 1;
         game.Data.boxes_bonus = 1;
 
@@ -500,7 +477,7 @@ public class PanelJobsTests
     {
         using var game = Started();
         for (int i = 1; i < 9; i++) game.Data.buildings[i].lvl = 1;
-        SetMoney(game, 1e30);
+        game.SetMoney(1e30);
         game.Do("tap Apartment/Upgrade");
         Assert.DoesNotContain("TutorialWindow3", game.Screen);
         game.Do("tap Bank/Upgrade");
@@ -522,7 +499,7 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[0].lvl = 49;
-        SetMoney(game, 1e9);
+        game.SetMoney(1e9);
         Assert.DoesNotContain("HUD/Quest", game.Screen);
         game.Do("tap Apartment/Upgrade");
         game.Do("tap HUD/Quest");
@@ -543,7 +520,7 @@ public class PanelJobsTests
     {
         using var game = Started();
         game.Data.buildings[0].lvl = 74;
-        SetMoney(game, 1e9);
+        game.SetMoney(1e9);
         game.Do("tap Apartment/Upgrade");
         game.Do("wait 31");
         game.Restart();

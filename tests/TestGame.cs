@@ -31,16 +31,34 @@ public sealed class TestGame : IDisposable
     }
 
     // Quits (OnApplicationQuit) and starts again with the same save folder, as if the player had
-    // been away that long since the last save.
-    public void Restart(double hoursAway = 0)
+    // been away that long since the last save, or had the daily gift that long ago.
+    public void Restart(double hoursAway = 0, double giftHoursAgo = 0)
     {
         Engine.Quit();
-        if (hoursAway > 0)
-        {
-            SaveSystem.SetString("DateString", DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
-            SaveSystem.SaveToDisk();
-        }
+        if (hoursAway > 0) SaveSystem.SetString("DateString", DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
+        if (giftHoursAgo > 0) SaveSystem.SetString("GiftDateString", DateTime.Now.AddHours(-giftHoursAgo).ToBinary().ToString());
+        if (hoursAway > 0 || giftHoursAgo > 0) SaveSystem.SaveToDisk();
         Start();
+    }
+
+    // Tutorial 0 to its end: its two waiting steps take a press (and buy the apartment), OK the rest.
+    public void FinishFirstTutorial()
+    {
+        foreach (string command in new[] { "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK", "touch 540 960", "tap Tutorial/OK", "tap Tutorial/OK" })
+            Do(command);
+    }
+
+    public void SetMoney(double money)
+    {
+        Data.money = money;
+        Data.UpdateMoneyText();
+        Do("wait 1"); // the panels' price check enables the buttons again
+    }
+
+    public void SetDiamonds(double diamonds)
+    {
+        Data.diamonds = diamonds;
+        Data.UpdateDiamondsText();
     }
 
     // Runs the example's command; returns what it (and the stand-ins) printed.
