@@ -2,7 +2,6 @@
 // windows UI drives.
 using System.Collections.Generic;
 using System.Linq;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -106,7 +105,7 @@ public static partial class GameScene
         p.idx = i;
         p.multiplier = 1;
         p.objectToUpgrade = businesses[i].gameObject;
-        p.text_title = Text("Name", panel, LocalizationManager.GetTranslation(BusinessTerms[i]));
+        p.text_title = Label("Name", panel, BusinessTerms[i]);
         p.text_lvl = Text("Level", panel);
         p.text_income = Text("Income", panel);
         p.text_nextMlvl = Text("NextMasterLevel", panel);

@@ -121,7 +121,7 @@ public static partial class GameScene
             }
 
             staff.lock_image = Cover(Ui("Lock", panelStaff));
-            Text("Text", staff.lock_image, "CLOTHING STORE LVL 5");
+            Label("Text", staff.lock_image, "CLOTHING STORE LVL 5");
             staff.newEmployeeWindow_prefab = NewEmployeeWindowPrefab();
             staff.assignEmployee_prefab = AssignEmployeeWindowPrefab();
         }
@@ -239,7 +239,7 @@ public static partial class GameScene
             }
 
             bonuses.lock_image = Cover(Ui("Lock", panelBonuses));
-            Text("Text", bonuses.lock_image, "ARCADE LVL 5");
+            Label("Text", bonuses.lock_image, "ARCADE LVL 5");
             bonuses.newBonusWindow_prefab = NewBonusWindowPrefab();
         }
 

@@ -42,7 +42,7 @@ public static partial class GameScene
         ads.window_message = Ui("AdMessage", canvas, false);
         ads.wm_text_description = Text("Text", ads.window_message);
         Button("OK", ads.window_message, ads, "Button_Window_Message_Exit");
-        ads.ticket_popup = Prefab(Text("TicketPopup", null, "-1 TICKET").gameObject);
+        ads.ticket_popup = Prefab(Label("TicketPopup", null, "-1 TICKET").gameObject);
         tvAdWindow = ads.tvAdWindow = Ui("TvAdWindow", canvas, false);
         NewTVadWindow tv = tvAdWindow.AddComponent<NewTVadWindow>();
         tv.text_description = Text("Description", tvAdWindow);
@@ -66,7 +66,7 @@ public static partial class GameScene
             entry.currency = 1;
             entry.price = StoreBasicPrices[n];
             entry.text_price = Text("Price", basicButtons[n].gameObject);
-            TextMeshProUGUI label = Text("Label", basicButtons[n].gameObject, StoreBasicLabels[n] ?? "");
+            TextMeshProUGUI label = Label("Label", basicButtons[n].gameObject, StoreBasicLabels[n] ?? "");
             if (n >= 1 && n <= 3) boosts.Add(label);
         }
         var packButtons = new Button[11];
@@ -78,7 +78,7 @@ public static partial class GameScene
             entry.button_buy = packButtons[n];
             entry.currency = 2;
             entry.listNumber = n;
-            Text("Title", packButtons[n].gameObject, StorePackTitles[n]);
+            Label("Title", packButtons[n].gameObject, StorePackTitles[n]);
             descriptions.Add(Text("Description", packButtons[n].gameObject));
             entry.text_price = Text("Price", packButtons[n].gameObject);
         }
@@ -105,18 +105,12 @@ public static partial class GameScene
         for (int n = 0; n < 11; n++) Wire(packButtons[n], store, "SpecialProductBuy", n);
         foreach (int n in new[] { 0, 1, 2, 3, 5, 6 }) Button("Details" + n, special, store, "ButtonDetails", n);
 
-        store.iapWindow_TicketPack_prefab = PackDetails<NewPurchaseDetailsWindowTicketPack>("TicketsPackDetails",
-            "120 DIAMONDS | 1 EMPLOYEE BOX | 100 AD TICKETS");
-        store.iapWindow_StarterPack_prefab = PackDetails<NewPurchaseDetailsWindowStarterPack>("StarterPackDetails",
-            "500 DIAMONDS | 1 EMPLOYEE BOX | TV AD BOOST X2");
-        store.iapWindow_DailyTicketsPack_prefab = PackDetails<NewPurchaseDetailsWindowDailyTicketPack>("TicketsDailyPackDetails",
-            "500 DIAMONDS | 2 EMPLOYEE BOXES | +2 AD TICKETS EVERY DAY");
-        store.iapWindow_DailyDiamondsPack_prefab = PackDetails<NewPurchaseDetailsWindowDailyDiamondPack>("DiamondsDailyPackDetails",
-            "1200 DIAMONDS | 2 EMPLOYEE BOXES | 20 FREE DIAMONDS EVERY DAY");
-        store.iapWindow_UltraPack_prefab = PackDetails<NewPurchaseDetailsWindowUltraPack>("UltraPackDetails",
-            "15000 DIAMONDS | 5 EMPLOYEE BOXES");
-        store.iapWindow_EmployeeIPack_prefab = PackDetails<NewPurchaseDetailsWindowEmployeeIPack>("EmployeePackIDetails",
-            "500 DIAMONDS | 4 EMPLOYEE BOXES");
+        store.iapWindow_TicketPack_prefab = PackDetails<NewPurchaseDetailsWindowTicketPack>("TicketsPackDetails", "IAP_CONTENTS_0");
+        store.iapWindow_StarterPack_prefab = PackDetails<NewPurchaseDetailsWindowStarterPack>("StarterPackDetails", "IAP_CONTENTS_1");
+        store.iapWindow_DailyTicketsPack_prefab = PackDetails<NewPurchaseDetailsWindowDailyTicketPack>("TicketsDailyPackDetails", "IAP_CONTENTS_2");
+        store.iapWindow_DailyDiamondsPack_prefab = PackDetails<NewPurchaseDetailsWindowDailyDiamondPack>("DiamondsDailyPackDetails", "IAP_CONTENTS_3");
+        store.iapWindow_UltraPack_prefab = PackDetails<NewPurchaseDetailsWindowUltraPack>("UltraPackDetails", "IAP_CONTENTS_5");
+        store.iapWindow_EmployeeIPack_prefab = PackDetails<NewPurchaseDetailsWindowEmployeeIPack>("EmployeePackIDetails", "IAP_CONTENTS_6");
 
         Obj("LocalizationParams", managers).AddComponent<I2GlobalParams>();
     }
@@ -128,13 +122,13 @@ public static partial class GameScene
         StorePanelController.Product Pack(int n, double diamonds, double boxes = 0, string p6Name = "", double p6 = 0, string p4Name = "", double p4 = 0) =>
             new StorePanelController.Product
             {
-                number = n, title = n < 11 ? StorePackTitles[n] : "SPECIAL OFFER", description = "",
+                number = n, title = LocalizationManager.GetTranslation(n < 11 ? StorePackTitles[n] : "SPECIAL OFFER"), description = "",
                 price = StoreStandardPrices[n], currency = 2,
-                profit_1_amount = diamonds, profit_1_name = "DIAMONDS",
-                profit_2_name = "MONEY", profit_3_name = "PRESTIGE",
-                profit_4_amount = p4, profit_4_name = p4Name,
-                profit_5_amount = boxes, profit_5_name = boxes > 0 ? "EMPLOYEE BOXES" : "",
-                profit_6_amount = p6, profit_6_name = p6Name,
+                profit_1_amount = diamonds, profit_1_name = LocalizationManager.GetTranslation("DIAMONDS"),
+                profit_2_name = LocalizationManager.GetTranslation("MONEY"), profit_3_name = LocalizationManager.GetTranslation("PRESTIGE"),
+                profit_4_amount = p4, profit_4_name = LocalizationManager.GetTranslation(p4Name),
+                profit_5_amount = boxes, profit_5_name = LocalizationManager.GetTranslation(boxes > 0 ? "EMPLOYEE BOXES" : ""),
+                profit_6_amount = p6, profit_6_name = LocalizationManager.GetTranslation(p6Name),
             };
         return new[]
         {
@@ -157,7 +151,7 @@ public static partial class GameScene
     {
         GameObject window = Ui(name, null);
         T details = window.AddComponent<T>();
-        Text("Contents", window, contents);
+        Label("Contents", window, contents);
         Set(details, "text_moneyAmount", Text("Money", window));
         Set(details, "text_prestigeAmount", Text("Prestige", window));
         Set(details, "text_price", Text("Price", window));
@@ -178,8 +172,8 @@ public static partial class GameScene
             diamondsWindow.text_prices.Add(Text("Price", buy, n == 0 ? "$ " + StoreStandardPrices[12] : ""));
         }
         diamondsWindow.button_ad = Button("Ad", window, diamondsWindow, "ButtonAD");
-        diamondsWindow.offlineAdButton_icon = Text("Free", diamondsWindow.button_ad.gameObject, "<sprite=0> 200 FOR AN AD").gameObject;
-        diamondsWindow.offlineAdButton_text = Text("NoAd", diamondsWindow.button_ad.gameObject, "NO AD AVAILABLE").gameObject;
+        diamondsWindow.offlineAdButton_icon = Label("Free", diamondsWindow.button_ad.gameObject, "DIAMONDS FOR AN AD").gameObject;
+        diamondsWindow.offlineAdButton_text = Label("NoAd", diamondsWindow.button_ad.gameObject, "NO AD AVAILABLE").gameObject;
         Button("Close", window, diamondsWindow, "ButtonExit");
 
         GameObject prestigeWindow = Ui("PrestigeWindow", null);
@@ -193,7 +187,7 @@ public static partial class GameScene
 
         GameObject rateWindow = Ui("RateWindow", null);
         NewRateWindow rate = rateWindow.AddComponent<NewRateWindow>();
-        Text("Text", rateWindow, "DO YOU ENJOY THE GAME? RATE IT!");
+        Label("Text", rateWindow, "RATE_WINDOW_TEXT");
         Button("Rate", rateWindow, rate, "RateGame");
         Button("Close", rateWindow, rate, "Exit");
         rateWindowPrefab = Prefab(rateWindow);
@@ -207,7 +201,7 @@ public static partial class GameScene
 
         GameObject offerWindow = Ui("SpecialOfferWindow", null);
         NewSpecialOfferWindow offer = offerWindow.AddComponent<NewSpecialOfferWindow>();
-        Text("Title", offerWindow, "SPECIAL OFFER");
+        Label("Title", offerWindow, "SPECIAL OFFER");
         offer.text_time = Text("Time", offerWindow);
         for (int n = 0; n < 4; n++)
         {
@@ -226,7 +220,7 @@ public static partial class GameScene
 
         GameObject profitWindow = Ui("BusinessTimeProfit", null);
         NewBusinessTimeProfitWindow profit = profitWindow.AddComponent<NewBusinessTimeProfitWindow>();
-        Text("Title", profitWindow, "BUSINESS TIME IS OVER!");
+        Label("Title", profitWindow, "BUSINESS TIME IS OVER!");
         profit.text_income = Text("Income", profitWindow);
         Button("OK", profitWindow, profit, "ButtonOK");
         Prefab(profitWindow);
@@ -239,7 +233,7 @@ public static partial class GameScene
         panel.text_tapCount = Text("Taps", timePanel);
         panel.slider_time = Ui<Slider>("TimeLeft", timePanel);
         panel.slider_time.value = 1;
-        panel.x5Mark = Text("X5", timePanel, "X5").gameObject;
+        panel.x5Mark = Label("X5", timePanel, "X5").gameObject;
         panel.prefab_moneyStack = moneyStack;
         panel.prefab_Window_Profit = profitWindow;
         // DECIDE: a full-screen button for `tap`; a `touch` anywhere counts too (one or the other).
@@ -248,7 +242,7 @@ public static partial class GameScene
 
         GameObject timeWindow = Ui("BusinessTimeWindow", null);
         NewBusinessTimeWindow time = timeWindow.AddComponent<NewBusinessTimeWindow>();
-        time.text_description = Text("Description", timeWindow, "BUSINESS TIME! TAP AS FAST AS YOU CAN FOR 15 SECONDS: EVERY TAP EARNS 1% OF YOUR INCOME PER SECOND.");
+        time.text_description = Label("Description", timeWindow, "BUSINESS_TIME_DESCRIPTION");
         time.prefab_panel_businessTime = timePanel;
         Button("Start", timeWindow, time, "StartTime", 0);
         Button("StartX5", timeWindow, time, "StartTime_X5");
@@ -257,7 +251,7 @@ public static partial class GameScene
 
         GameObject ufoWindow = Ui("UfoWindow", null);
         NewUFOWindow ufoOffer = ufoWindow.AddComponent<NewUFOWindow>();
-        ufoOffer.text_description = Text("Description", ufoWindow, "THE UFO DROPPED 10 SECONDS OF INCOME! WATCH AN AD TO GET X5.");
+        ufoOffer.text_description = Label("Description", ufoWindow, "UFO_DESCRIPTION");
         Button("Claim", ufoWindow, ufoOffer, "Claim");
         Button("ClaimX5", ufoWindow, ufoOffer, "ClaimX5");
         Prefab(ufoWindow);
@@ -280,11 +274,11 @@ public static partial class GameScene
         mainMenu.slider_sound = Ui<Slider>("Sound", panelSettings);
         mainMenu.slider_sound.onValueChanged.AddPersistentListener(mainMenu, "UpdateSoundSlider");
         GameObject notifications = Button("Notifications", panelSettings, mainMenu, "Notifications").gameObject;
-        mainMenu.notif_icon_yes = Text("On", notifications, "ON").gameObject;
-        mainMenu.notif_icon_no = Text("Off", notifications, "OFF").gameObject;
+        mainMenu.notif_icon_yes = Label("On", notifications, "ON").gameObject;
+        mainMenu.notif_icon_no = Label("Off", notifications, "OFF").gameObject;
         GameObject ecoMode = Button("EcoMode", panelSettings, mainMenu, "EcoMode").gameObject;
-        mainMenu.ecomode_icon_yes = Text("On", ecoMode, "ON").gameObject;
-        mainMenu.ecomode_icon_no = Text("Off", ecoMode, "OFF").gameObject;
+        mainMenu.ecomode_icon_yes = Label("On", ecoMode, "ON").gameObject;
+        mainMenu.ecomode_icon_no = Label("Off", ecoMode, "OFF").gameObject;
         Button("Language", panelSettings, mainMenu, "Language");
         Button("Rate", panelSettings, mainMenu, "RateGame");
         Button("Contact", panelSettings, mainMenu, "Contact");
@@ -301,12 +295,12 @@ public static partial class GameScene
 
         GameObject cloudWindow = Ui("CloudStorageWindow", null);
         WindowCloudStorage cloud = cloudWindow.AddComponent<WindowCloudStorage>();
-        Text("Text", cloudWindow, "CLOUD STORAGE IS NOT AVAILABLE.");
+        Label("Text", cloudWindow, "CLOUD_STORAGE_NOT_AVAILABLE");
         Button("Close", cloudWindow, cloud, "ExitWindow");
         mainMenu.prefab_cloudStorageWindow = Prefab(cloudWindow);
 
         GameObject languageWindow = mainMenu.languageWindow = Ui("Language", canvas, false);
-        Text("Title", languageWindow, "LANGUAGE");
+        Label("Title", languageWindow, "LANGUAGE");
         foreach (string language in new[] { "English", "Polish" })
         {
             Button button = Ui<Button>(language, languageWindow);

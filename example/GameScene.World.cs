@@ -2,6 +2,7 @@
 // clouds, the construction site, the map with the prestige windows, and the interiors.
 using System.Collections.Generic;
 using System.Linq;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -105,7 +106,7 @@ public static partial class GameScene
         roof.AddComponent<Animator>();
         RoofController roofController = roof.AddComponent<RoofController>();
         roofController.text_price = Text("Price", roof);
-        roofController.button_q = Text("HeightLimit", roof, "MAX HEIGHT").gameObject;
+        roofController.button_q = Label("HeightLimit", roof, "MAX HEIGHT").gameObject;
         roofController.button_q.SetActive(false);
         dataC.roof_prefab = Prefab(roof);
 
@@ -115,7 +116,7 @@ public static partial class GameScene
 
         GameObject lvlPopup = Ui("LvlPopup", null);
         lvlPopup.AddComponent<Animator>();
-        Text("Text", lvlPopup, "LVL UP");
+        Label("Text", lvlPopup, "LVL UP");
         dataC.popup_lvl_prefab = Prefab(lvlPopup);
 
         GameObject dialogBox = Ui("DialogBox", null);
@@ -178,8 +179,8 @@ public static partial class GameScene
     static void BuildMap()
     {
         prestige = Obj("Prestige", managers).AddComponent<PrestigeSystem>();
-        prestige.cityNames = Cities.Select(c => c.city).ToList();
-        prestige.countryNames = Cities.Select(c => c.country).ToList();
+        prestige.cityNames = Cities.Select(c => LocalizationManager.GetTranslation(c.city)).ToList();
+        prestige.countryNames = Cities.Select(c => LocalizationManager.GetTranslation(c.country)).ToList();
 
         mapPanel = Ui("Map", canvas, false);
         MapMovement movement = mapPanel.AddComponent<MapMovement>();
@@ -197,7 +198,7 @@ public static partial class GameScene
             city.cityNumber = i + 1;
             city.sprite_star_active = starOn;
             city.sprite_star_inactive = starOff;
-            Text("Name", city.gameObject, Cities[i].city);
+            Label("Name", city.gameObject, Cities[i].city);
             for (int s = 1; s <= 5; s++)
                 city.stars.Add(Ui<Image>("Star" + s, city.gameObject));
             prestige.cities.Add(city.gameObject);
@@ -215,15 +216,15 @@ public static partial class GameScene
         Button("Close", prestige.window_newTower, prestige, "ExitNewTowerWindow");
 
         prestige.window_typeOfMovement = Ui("MovementWindow", mapPanel, false);
-        Text("Title", prestige.window_typeOfMovement, "HOW DO YOU MOVE?");
-        Text("BasicInfo", prestige.window_typeOfMovement, "BASIC: START THE NEW TOWER FROM SCRATCH");
+        Label("Title", prestige.window_typeOfMovement, "HOW DO YOU MOVE?");
+        Label("BasicInfo", prestige.window_typeOfMovement, "MOVE_BASIC_INFO");
         Button("Basic", prestige.window_typeOfMovement, dataC, "BasicPrestige");
-        Text("SpecialInfo", prestige.window_typeOfMovement, "SPECIAL: KEEP EVERYTHING FOR <sprite=0> 300");
+        Label("SpecialInfo", prestige.window_typeOfMovement, "MOVE_SPECIAL_INFO");
         Button("Special", prestige.window_typeOfMovement, dataC, "SpecialPrestige");
         Button("Close", prestige.window_typeOfMovement, prestige, "ExitTypeOfMovementWindow");
 
         prestige.window_cantBuy = Ui("CantBuyWindow", mapPanel, false);
-        Text("Message", prestige.window_cantBuy, "NOT ENOUGH PRESTIGE YET");
+        Label("Message", prestige.window_cantBuy, "NOT ENOUGH PRESTIGE YET");
         Button("OK", prestige.window_cantBuy, prestige, "ExitCantBuyWindow");
     }
 
@@ -236,7 +237,7 @@ public static partial class GameScene
 
         // Active at load so that every card gets the load event; IkeaMode.Exit hides it.
         mode.panel_ui = Ui("Interiors", panelInteriors);
-        shop.panel_infoText = Text("Info", mode.panel_ui, "TAP A FLOOR TO CHOOSE ITS INTERIOR").gameObject;
+        shop.panel_infoText = Label("Info", mode.panel_ui, "INTERIOR_INFO").gameObject;
         Button("Close", mode.panel_ui, mode, "Exit");
         for (int b = 0; b < 10; b++)
         {
@@ -248,7 +249,7 @@ public static partial class GameScene
                 card.businessNumber = b;
                 card.interiorNumber = n;
                 card.price = InteriorStyles[n - 1].price;
-                Text("Title", card.gameObject, InteriorStyles[n - 1].title);
+                Label("Title", card.gameObject, InteriorStyles[n - 1].title);
                 Ui<Image>("Picture", card.gameObject).sprite = RoomSprites(b)[n];
                 card.text_price = Text("Price", card.gameObject);
                 card.button_unlock = Button("Unlock", card.gameObject, card, "Unlock").gameObject;

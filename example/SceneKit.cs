@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,6 +43,10 @@ public static class SceneKit
         t.text = text;
         return t;
     }
+
+    // Plays I2's Localize component: the term's text in the current language, set when the scene loads.
+    public static TextMeshProUGUI Label(string name, GameObject parent, string term) =>
+        Text(name, parent, LocalizationManager.GetTranslation(term));
 
     // A button wired to a handler, with its constant argument where the handler takes one.
     public static Button Button(string name, GameObject parent, Object target, string method, object argument = null, bool active = true)
