@@ -8,9 +8,6 @@ using static SceneKit;
 
 public static partial class GameScene
 {
-    static readonly string[] BusinessTerms =
-        { "APARTMENT", "OFFICE", "PIZZA RESTAURANT", "CAFE", "PUB", "ELECTRONICS STORE", "CANDY STORE", "CLOTHING STORE", "ARCADE", "BANK" };
-
     static void BuildHud()
     {
         // A screen-space canvas: UI positions are screen pixels.

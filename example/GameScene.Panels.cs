@@ -27,9 +27,6 @@ public static partial class GameScene
     // The part's helpers and data, kept apart from the other parts' names.
     static class PanelsPart
     {
-        static readonly string[] BuildingKeys =
-            { "APARTMENT", "OFFICE", "PIZZA RESTAURANT", "CAFE", "PUB", "ELECTRONICS STORE", "CANDY STORE", "CLOTHING STORE", "ARCADE", "BANK" };
-
         static readonly string[] EmployeeNames =
         {
             "Anna", "Ben", "Clara", "David", "Emma", "Frank", "Grace", "Henry", "Ivy", "Jack",
@@ -88,7 +85,7 @@ public static partial class GameScene
             staff.faces = Sprites("Face", 10).ToList();
             // DECIDE: profit type keys (income x, levels +, speed x); [3] is "no profit" (amount 1).
             staff.profitsTypes = new List<string> { "PROFIT INCOME", "PROFIT LEVELS", "PROFIT SPEED", "" };
-            staff.buildingTypes = BuildingKeys.ToList();
+            staff.buildingTypes = BusinessTerms.ToList();
             staff.buildings = businesses.ToList();
             staff.hud = hud;
 
@@ -215,7 +212,7 @@ public static partial class GameScene
         internal static void BuildBonusesController()
         {
             bonuses = panelBonuses.AddComponent<BonusesPanelController>();
-            bonuses.bonuses = BuildingKeys.Select(k => new BonusesPanelController.Bonus
+            bonuses.bonuses = BusinessTerms.Select(k => new BonusesPanelController.Bonus
             {
                 buildingName = k,
                 bonus_value = new List<int> { 0, 0, 0 },

@@ -38,6 +38,8 @@ public static partial class GameScene
 
     public static readonly string[] BusinessNames =
         { "Apartment", "Office", "PizzaRestaurant", "Cafe", "Pub", "ElectronicsStore", "CandyStore", "ClothingStore", "Arcade", "Bank" };
+    static readonly string[] BusinessTerms =
+        { "APARTMENT", "OFFICE", "PIZZA RESTAURANT", "CAFE", "PUB", "ELECTRONICS STORE", "CANDY STORE", "CLOTHING STORE", "ARCADE", "BANK" };
 
     public static void Build()
     {
