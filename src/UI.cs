@@ -217,6 +217,15 @@ public class UI : MonoBehaviour
         return hours.ToString("D2") + ":" + minutes.ToString("D2") + ":" + secs.ToString("D2");
     }
 
+    // A window (or effect) from its prefab, at the middle of its parent.
+    GameObject ShowWindow(GameObject prefab, Transform parent)
+    {
+        GameObject window = Instantiate(prefab, Vector2.zero, Quaternion.identity);
+        window.transform.SetParent(parent, false);
+        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        return window;
+    }
+
     //Diamonds and gifts
     public void AddDiamonds(double amount)
     {
@@ -232,9 +241,7 @@ public class UI : MonoBehaviour
 
         if (effect == null)
         {
-            GameObject obj = Instantiate(prefab_diamondEffect, Vector2.zero, Quaternion.identity);
-            obj.transform.SetParent(canvas, false);
-            obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+            GameObject obj = ShowWindow(prefab_diamondEffect, canvas);
             effect = obj.GetComponent<DiamondEffectController>();
             diamondEffects.Add(effect);
         }
@@ -513,9 +520,7 @@ public class UI : MonoBehaviour
 
     public void ShowNewPrestigeWindow()
     {
-        GameObject window = Instantiate(prefab_prestigeWindow, Vector2.zero, Quaternion.identity);
-        window.transform.SetParent(canvas, false);
-        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        GameObject window = ShowWindow(prefab_prestigeWindow, canvas);
         window.GetComponent<NewPrestigeWindow>().SetWindow();
 
         SystemAchievementsManager.instance.CheckPrestigeAchievement(dataC.prestigeLvl);
@@ -525,17 +530,13 @@ public class UI : MonoBehaviour
     {
         if (dataC.gameRated == 0)
         {
-            GameObject window = Instantiate(prefab_rateWindow, Vector2.zero, Quaternion.identity);
-            window.transform.SetParent(canvas, false);
-            window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+            ShowWindow(prefab_rateWindow, canvas);
         }
     }
 
     public void ShowMessageWindow(string text)
     {
-        GameObject window = Instantiate(prefab_messageWindow, Vector2.zero, Quaternion.identity);
-        window.transform.SetParent(canvas, false);
-        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        GameObject window = ShowWindow(prefab_messageWindow, canvas);
         window.GetComponentInChildren<TextMeshProUGUI>().text = text;
     }
 
@@ -607,9 +608,7 @@ public class UI : MonoBehaviour
     // The special-offer button.
     public void OpenSpecialOfferWindow()
     {
-        GameObject window = Instantiate(prefab_specialOfferWindow, Vector2.zero, Quaternion.identity);
-        window.transform.SetParent(canvas, false);
-        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        GameObject window = ShowWindow(prefab_specialOfferWindow, canvas);
         window.GetComponent<NewSpecialOfferWindow>().SetWindow(StorePanelController.Instance.products[11]);
     }
 
@@ -642,9 +641,7 @@ public class UI : MonoBehaviour
     // The business-time button.
     public void OpenBusinessTimeWindow()
     {
-        GameObject window = Instantiate(prefab_businessTimeWindow, Vector2.zero, Quaternion.identity);
-        window.transform.SetParent(hud.transform, false);
-        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        GameObject window = ShowWindow(prefab_businessTimeWindow, hud.transform);
         window.GetComponent<NewBusinessTimeWindow>().SetWindow(hud);
     }
 
