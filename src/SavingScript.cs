@@ -125,6 +125,7 @@ public class SavingScript : MonoBehaviour
             {
                 LoadTime();
                 LoadAllData();
+                dataC.CountOfflineIncome();
 
                 ui.CHeckPriceEvent();
                 ui.UpdateUIEvent();
@@ -132,6 +133,7 @@ public class SavingScript : MonoBehaviour
                 if (dataC.afterPrestige == false && dataC.income_offline > 0)
                 {
                     ui.panel_welcome.SetActive(true);
+                    ui.SetWelcomeWindow();
                 }
 
                 if (dataC.afterPrestige == true)

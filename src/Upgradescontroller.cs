@@ -176,8 +176,8 @@ public class Upgradescontroller : MonoBehaviour
 
     void Load()
     {
-        // Panels are spawned from the current list values before the saved levels replace them.
-        SpawnPanels();
+        // Panels are spawned once, from the current list values, before the saved levels replace them.
+        if (upgradePanels.Count == 0) SpawnPanels();
         for (int i = 0; i < upgradeLvls.Count; i++)
         {
             upgradeLvls[i] = savingScript.LoadInt("I" + i.ToString() + 0);

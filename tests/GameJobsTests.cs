@@ -167,6 +167,34 @@ public class GameJobsTests
     }
 
     [Fact]
+    public void ResumeAfterAMinuteAwayWelcomesBackAndKeepsTheUpgradesOnce()
+    {
+        using var game = new TestGame();
+        game.FinishFirstTutorial();
+        game.Do("wait 40");
+        game.SetMoney(1e6);
+        game.Do("tap OpenUpgrades");
+        game.Do("tap UpgradeRow(Clone)/Upgrade");
+        game.Do("wait 25");
+
+        game.PauseAndResume(65);
+        Assert.Contains("Canvas/Welcome/TimeAway: 00:01:0", game.Screen);
+        Assert.Equal(10, Engine.Objects.Count(o => o.name == "UpgradeRow(Clone)"));
+        Assert.Equal(1, Upgradescontroller.Instance.upgradeLvls[0]); // its 60 s ran 25 s, then 65 s away
+        double money = game.Data.money;
+        game.Do("tap Welcome/Collect");
+        Assert.Equal(money + game.Data.income_offline, game.Data.money, 6);
+        Assert.True(game.Data.income_offline > 0);
+        Assert.Empty(Engine.LoggedExceptions);
+
+        game.Restart();
+        Assert.Equal(1, Upgradescontroller.Instance.upgradeLvls[0]);
+        Assert.Equal(2, game.Data.buildings[0].upgradesMultiplier);
+        Assert.Equal(10, Engine.Objects.Count(o => o.name == "UpgradeRow(Clone)"));
+        Assert.Empty(Engine.LoggedExceptions);
+    }
+
+    [Fact]
     public void PrestigeMovesToTheNextTowerOnlyWithEnoughPrestige()
     {
         using var game = new TestGame();

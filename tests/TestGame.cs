@@ -41,6 +41,14 @@ public sealed class TestGame : IDisposable
         Start();
     }
 
+    // Sends the game to the background and back, as if it had been away that long.
+    public void PauseAndResume(double secondsAway)
+    {
+        Do("pause");
+        SaveSystem.SetString("DateString", DateTime.Now.AddSeconds(-secondsAway).ToBinary().ToString());
+        Do("resume");
+    }
+
     // Tutorial 0 to its end: its two waiting steps take a press (and buy the apartment), OK the rest.
     public void FinishFirstTutorial()
     {
