@@ -26,9 +26,9 @@ public static partial class GameScene
         Button("Map", hud, ui, "OpenMapPanel");
         Button("TvAd", hud, tvAdWindow, "SetActive", true);
         Button achievements = Button("Achievements", hud, achievementsWindow, "SetActive", true);
-        Wire(achievements, achievementsWindow.GetComponent<AchievementsWindow>(), "SetWindow");
+        Wire(achievements, Object.FindObjectOfType<AchievementsWindow>(), "SetWindow");
         ui.n_dot_achievements = Ui("Dot", achievements.gameObject, false);
-        ui.achievementsWindow = achievementsWindow.GetComponent<AchievementsWindow>();
+        ui.achievementsWindow = Object.FindObjectOfType<AchievementsWindow>();
 
         Button daily = Button("DailyReward", hud, dailyRewardsWindow, "SetActive", true, false);
         Wire(daily, dailyRewardsWindow.GetComponent<NewDailyRewardsWIndow>(), "SetWindow");
@@ -52,6 +52,7 @@ public static partial class GameScene
         ui.n_dot_b4 = Ui("Dot", ui.mainButtons[4], false);
         ui.n_dot_b5 = Ui("Dot", ui.mainButtons[5], false);
         ui.panel_1 = panelUpgrades;
+        ui.panel_interiors = panelInteriors;
         ui.panel_bonus = panelBonuses;
         ui.panel_staff = panelStaff;
         ui.panel_store = panelStore;

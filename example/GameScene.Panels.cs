@@ -269,8 +269,9 @@ public static partial class GameScene
 
         internal static void BuildAchievementsWindow()
         {
+            // The controller stays active (UI asks it for its dots at the start); the window shows and hides.
             achievementsWindow = Ui("Achievements", canvas, false);
-            AchievementsWindow window = achievementsWindow.AddComponent<AchievementsWindow>();
+            AchievementsWindow window = Obj("Achievements", managers).AddComponent<AchievementsWindow>();
             window.window_achievements = achievementsWindow;
             window.text_amount = Text("Amount", achievementsWindow);
             window.text_level = Text("Tier", achievementsWindow);

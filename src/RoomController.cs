@@ -15,7 +15,6 @@ public class RoomController : MonoBehaviour
     public SpriteRenderer spriteRenderer;
 
     [HideInInspector] public int roomType;
-    [HideInInspector] public int interiorType;
 
     void Awake()
     {
@@ -25,13 +24,11 @@ public class RoomController : MonoBehaviour
     public void SetRoomOnStart(int roomType, int interiorType)
     {
         this.roomType = roomType;
-        this.interiorType = interiorType;
         SetSprite(roomType, interiorType);
     }
 
     public void SetRoom(int businessNumber, int interiorNumber)
     {
-        interiorType = interiorNumber;
         SetSprite(businessNumber, interiorNumber);
         TowerInteriors()[Floor()] = interiorNumber;
     }

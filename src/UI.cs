@@ -2,11 +2,12 @@
  * The HUD: the big-number formatter, the buy multiplier, the bottom-bar panels, the HUD buttons and
  * their windows (welcome back, prestige, rate, message, diamonds, map, business time, special
  * offer) and the timed boosts (TV ad, X2, business time, special offer), each a coroutine ticking
- * once a second. Windows come from prefabs under canvas (or hud), except the kept diamonds window
+ * once a second; the special offer's time left is saved. Windows come from prefabs under canvas (or hud), except the kept diamonds window
  * and the map. Diamonds and free boxes fly to their counters through DiamondEffectController and
  * GiftMoveController. What the HUD shows at start is set one frame after Start, once SavingScript
- * has loaded the save. The TV-ad allowance left today and the day it was given are kept through
- * SavingScript's save and load events.
+ * has loaded the save. The TV-ad allowance left today, the day it was given, whether the day's
+ * diamonds are still to claim and the special offer are kept through SavingScript's save and load
+ * events.
  */
 using System;
 using System.Collections;
@@ -44,6 +45,7 @@ public class UI : MonoBehaviour
     [Header("BOTTOM BAR")]
     public GameObject activePanel;
     public GameObject panel_1;
+    public GameObject panel_interiors;
     public GameObject panel_staff;
     public GameObject panel_bonus;
     public GameObject panel_store;
@@ -102,10 +104,12 @@ public class UI : MonoBehaviour
     public bool showFPS;
     public DateTime specialOfferBuyDate;
 
-    // Decided: three TV-ad boosts a day.
+    // Three TV-ad boosts a day.
     const int tvADsPerDay = 3;
     // The day the TV-ad allowance and the tickets were last given (yyyyMMdd).
     string lastDay;
+    // The day's free diamonds are given and not claimed yet.
+    bool dailyClaimable;
 
     List<DiamondEffectController> diamondEffects = new List<DiamondEffectController>();
     // Tutorial windows shown in this session, so a tutorial not finished yet shows only once.
@@ -134,7 +138,8 @@ public class UI : MonoBehaviour
         CHeckPanelsVisibilityEvent();
         CheckMainButtonsVisibility();
         dataC.CheckAllLvl();
-        CheckAchievementsDot();
+        dataC.AddMoney(0); // sets the money and prestige texts
+        achievementsWindow.CheckDots();
 
         //What earlier levels unlocked: office lvl 50 and apartment lvl 50
         if (dataC.buildings[1].lvl >= 50)
@@ -154,6 +159,10 @@ public class UI : MonoBehaviour
         if (savingScript.x2BonusCounter > 0)
         {
             StartX2IAPCounterCoroutine();
+        }
+        if (specialOfferCounter > 0)
+        {
+            CheckSpecialOffer();
         }
 
         businessPanelCounter = 150;
@@ -358,6 +367,13 @@ public class UI : MonoBehaviour
 
         activePanel = panels[number];
 
+        // Any other panel ends interior mode.
+        if (activePanel != panel_interiors)
+        {
+            IkeaMode.Instance.ikeaModeON = false;
+            IkeaMode.Instance.Exit();
+        }
+
         if (activePanel == panel_1)
         {
             Upgradescontroller.Instance.ReloadPanels();
@@ -423,49 +439,10 @@ public class UI : MonoBehaviour
         text_lvlAll.text = "LVL " + dataC.allMLvl.ToString() + " (" + counter.ToString() + "/10)";
     }
 
+    // The HUD dot shows while any achievement track has its dot (AchievementsWindow.CheckDots calls this).
     public void CheckAchievementsDot()
     {
-        List<int> values = achievementsWindow.achivementsValues;
-
-        // Track 10 (all businesses) as AchievementsWindow counts it: allMLvl*25 times 1, 2, 4 or 10.
-        int masterlvl_multiplier = 1;
-        if (dataC.allMLvl * 25 >= 2000)
-        {
-            masterlvl_multiplier = 10;
-        }
-        else if (dataC.allMLvl * 25 >= 500)
-        {
-            masterlvl_multiplier = 4;
-        }
-        else if (dataC.allMLvl * 25 >= 100)
-        {
-            masterlvl_multiplier = 2;
-        }
-        int allProgress = dataC.allMLvl * 25 * masterlvl_multiplier;
-
-        bool needsDot = false;
-        for (int i = 0; i < 11 && !needsDot; i++)
-        {
-            for (int j = 0; j < 55; j++)
-            {
-                if (dataC.achievementsCompletion[i, j] == 0)
-                {
-                    int progress = allProgress;
-                    if (i < 10)
-                    {
-                        progress = dataC.buildings[i].lvl;
-                    }
-
-                    if (progress >= values[j])
-                    {
-                        needsDot = true;
-                        break;
-                    }
-                }
-            }
-        }
-
-        n_dot_achievements.SetActive(needsDot);
+        n_dot_achievements.SetActive(achievementsWindow.notificationDots.Exists(dot => dot.activeSelf));
     }
 
     //Tutorials (called after every purchase)
@@ -576,6 +553,10 @@ public class UI : MonoBehaviour
             tvADAvailableADS = tvADsPerDay;
             dataC.ad_tickets += dataC.skipTicketsPerDay;
         }
+        else if (dailyClaimable)
+        {
+            StorePanelController.Instance.SetClaimButtonInteractible();
+        }
     }
 
     //Special offer
@@ -657,8 +638,8 @@ public class UI : MonoBehaviour
         WaitForSeconds wait = new WaitForSeconds(1);
         NewTVadWindow tvADWindow = MyADManager.Instance.tvAdWindow.GetComponent<NewTVadWindow>();
 
-        // The TV-ad boost: income x4 (the "XX" parameter reads X4).
-        tvADMultiplier = 4;
+        // The TV-ad boost: income x4 (the "XX" parameter reads X4), times the starter pack's x2.
+        tvADMultiplier = 4 * dataC.tvadMultiplier;
         UpdateUIEvent();
 
         while (savingScript.tvADCounter > 0)
@@ -721,12 +702,18 @@ public class UI : MonoBehaviour
     {
         savingScript.SaveInt(tvADAvailableADS, "E2");
         savingScript.SaveString(lastDay, "E3");
+        savingScript.SaveBool(StorePanelController.Instance.claimButton.interactable, "E4");
+        savingScript.SaveInt(specialOfferCounter, "E5");
+        savingScript.SaveBool(specialOfferBuyed, "E6");
     }
 
     void Load()
     {
         tvADAvailableADS = savingScript.LoadInt("E2");
         lastDay = savingScript.LoadString("E3");
+        dailyClaimable = savingScript.LoadBool("E4");
+        specialOfferCounter = Math.Max(0, savingScript.LoadInt("E5") - savingScript.secondsDifference);
+        specialOfferBuyed = savingScript.LoadBool("E6");
     }
 
     void OnEnable()

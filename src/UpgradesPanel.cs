@@ -31,7 +31,7 @@ public class UpgradesPanel : MonoBehaviour
     public GameObject button_finish;
     public GameObject lock_image;
 
-    // Decided: an upgrade takes baseUpgradeTime seconds times the level it leads to (lvl + 1).
+    // An upgrade takes baseUpgradeTime seconds times the level it leads to (lvl + 1).
     public float baseUpgradeTime = 60f;
 
     public double price;

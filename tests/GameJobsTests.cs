@@ -141,6 +141,8 @@ public class GameJobsTests
         Assert.Contains("Apartment/Level: 1", screen);
         Assert.Contains("Office/Level: 1", screen);
         Assert.Contains("Canvas/HUD/Diamonds/Count: 7", screen);
+        Assert.Contains("Canvas/HUD/Money: <sprite=2> " + UI.Instance.IntegerSystem(money, true), screen);
+        Assert.Contains("Canvas/HUD/Prestige: " + UI.Instance.IntegerSystem(game.Data.prestige, true), screen);
         Assert.Equal(money, game.Data.money);
         Assert.Equal(2, Live("Floor(Clone)").Length);
         Assert.Equal(2, Live("Roof(Clone)").Length);
@@ -262,6 +264,12 @@ public class GameJobsTests
         Assert.Contains("[Canvas/Interiors/Interiors/Apartment/Interior1/Apply]", game.Screen);
         Assert.DoesNotContain("Apartment/Interior1/Unlock", game.Screen);
         Assert.Equal(5, game.Data.diamonds);
+
+        // Another panel ends interior mode: a touch picks no floor.
+        game.Do("tap OpenBusinesses");
+        game.Do("touch Floor(Clone)");
+        Assert.Empty(Live("InteriorFrame"));
+        Assert.True(ClickDetector.Instance.canMove);
         Assert.Empty(Engine.LoggedExceptions);
     }
 

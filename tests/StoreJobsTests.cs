@@ -80,6 +80,8 @@ public class StoreJobsTests
     public void TheDailyDiamondsAreClaimedOnceADay()
     {
         using var game = NewGame();
+        game.Do("wait 31");
+        game.Restart();     // not claimed yet: still claimable
         game.Do("tap OpenStore");
         Assert.Contains("[Canvas/Store/Claim]\n", game.Screen.Replace("\r", ""));
         game.Do("tap Store/Claim");
@@ -175,6 +177,14 @@ public class StoreJobsTests
 
             game.Do("tap Processing/Exit");
             Assert.Contains("[Canvas/RateWindow(Clone)/Rate]", game.Screen);
+
+            // The starter pack doubles the TV-ad boost: x8.
+            game.Do("tap Special/Buy1");
+            game.Do("tap Processing/Exit");
+            game.Do("tap HUD/TvAd");
+            game.Do("tap TvAdWindow/Watch");
+            game.Do("wait 1");
+            Assert.Equal(8, UI.Instance.tvADMultiplier);
             Assert.Empty(Engine.LoggedExceptions);
         }
         finally
@@ -529,6 +539,13 @@ public class StoreJobsTests
         Assert.DoesNotContain("SpecialOfferWindow", game.Screen);
         Assert.Contains("Canvas/Processing/Text: BuyProductID FAIL. Not initialized.", game.Screen);
         Assert.False(UI.Instance.specialOfferBuyed);
+
+        // A start within the hour shows it again, less the time away.
+        game.Do("wait 31");
+        game.Restart(0.25);
+        game.Do("wait 1");
+        Assert.Contains("[Canvas/HUD/SpecialOffer]", game.Screen);
+        Assert.Contains("Canvas/HUD/SpecialOffer/Timer: 00:44:", game.Screen);
         Assert.Empty(Engine.LoggedExceptions);
     }
 
