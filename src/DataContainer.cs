@@ -1101,6 +1101,7 @@ public class DataContainer : MonoBehaviour
         for (int i = 0; i < buildings.Count; i++)
         {
             buildings[i].lvl = 0;
+            numberOfFloorsInOneTower[i] = 0;
             buildings[i].masterlvl = 0;
             buildings[i].incomeMLvlMultiplier = 1;
             buildings[i].productionTime = buildings[i].startProductionTime;

@@ -215,6 +215,7 @@ public class GameJobsTests
         Assert.Contains("Canvas/Map/CantBuyWindow/Message: NOT ENOUGH PRESTIGE YET", game.Screen);
         game.Do("tap CantBuyWindow/OK");
 
+        game.Do("tap Apartment/Upgrade"); // the first tower's floor
         game.Data.AddMoney(1e7); // earned in all: prestige 14.23, over the target 10
         game.Do("tap NewTowerWindow/Buy");
         game.Do("tap MovementWindow/Special");
@@ -228,7 +229,9 @@ public class GameJobsTests
         Assert.Contains("Canvas/PrestigeWindow(Clone)/Title: THE 2nd TOWER!", screen);
         Assert.Contains("Canvas/PrestigeWindow(Clone)/Profit: +28%", screen);
         Assert.Contains("Apartment/Level: 0", screen);
+        Assert.Empty(Live("Floor(Clone)")); // the new tower starts empty
         game.Do("tap Apartment/Upgrade");
+        Assert.Equal(new Vector3(0, -114.5f, 0), Live("Floor(Clone)").Single().transform.position);
         Assert.Contains("Apartment/Income: <sprite=2>  1.28", game.Screen); // +28.46% profit
         Assert.Empty(Engine.LoggedExceptions);
     }
