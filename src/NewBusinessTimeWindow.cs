@@ -50,6 +50,7 @@ public class NewBusinessTimeWindow : MonoBehaviour
 
         Vector2 windowPos = new Vector2(0, 0);
         businessTimePanel.GetComponent<RectTransform>().anchoredPosition = windowPos;
+        dataC.CountAllIncome();
         businessTimePanel.GetComponent<NewBusinessTimePanel>().SetWindow(dataC.income_all * dataC.b_Time_multiplier / 100, x5);
 
         ExitWindow(0);

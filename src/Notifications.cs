@@ -31,6 +31,7 @@ public class Notifications : MonoBehaviour {
 
         CancelAll();
 
+        dataC.CountAllIncome();
         System.TimeSpan giftTime = savingScript.giftDate.Add(System.TimeSpan.FromHours(24)).Subtract(System.DateTime.Now);
 
         NotificationManager.SendWithAppIcon(System.TimeSpan.FromSeconds(7200), "We miss you, Boss!", "You have " + ui.IntegerSystem(dataC.money + dataC.income_all * 7200, true) + "  money to collect!", new Color(0, 0.6f, 1), NotificationIcon.Message);

@@ -32,6 +32,9 @@ public class StoreJobsTests
     static void Gained(TestGame game, double amount, double before) =>
         Assert.InRange(game.Data.money - before, amount - 1e-6, amount + game.Data.buildings[0].income);
 
+    // The income a second of the apartment, where it is the only business bought.
+    static double Income(TestGame game) => game.Data.buildings[0].income / game.Data.buildings[0].productionTime;
+
     // Seeds Random so that the next Random.Range(0, 3) gives that value.
     static void NextRange3(int value)
     {
@@ -298,7 +301,7 @@ public class StoreJobsTests
         Assert.DoesNotContain("HUD/BusinessTime", game.Screen);
         game.Do("wait 2");
         game.Do("tap HUD/BusinessTime");
-        double perTap = game.Data.income_all / 100;
+        double perTap = Income(game) / 100;
         game.Do("tap BusinessTimeWindow(Clone)/Start");
         for (int i = 0; i < 3; i++) game.Do("tap BusinessTimePanel(Clone)/Tap");
         Assert.Contains("BusinessTimePanel(Clone)/Taps: 3 " + T("TAPS"), game.Screen);
@@ -324,7 +327,7 @@ public class StoreJobsTests
         using var game = NewGame();
         game.Do("wait 151");
         game.Do("tap HUD/BusinessTime");
-        double perTap = game.Data.income_all / 100;
+        double perTap = Income(game) / 100;
         game.Do("tap BusinessTimeWindow(Clone)/StartX5");
         game.Do("wait 1");
         Assert.Contains("Canvas/AdMessage/Text: " + T("AD MESSAGE FINISH B TIME"), game.Screen);
@@ -511,7 +514,7 @@ public class StoreJobsTests
         game.Do("tap Settings/Exit");
         var scheduled = NotificationManager.Scheduled;
         Assert.Equal(new[] { 2.0, 6, 24 }, scheduled.Take(3).Select(n => n.Delay.TotalHours));
-        double money = game.Data.money, income = game.Data.income_all;
+        double money = game.Data.money, income = Income(game);
         Assert.Equal("You have " + Money(money + income * 7200) + "  money to collect!", scheduled[0].Message);
         Assert.Equal("You have " + Money(money + income * 86400) + " money in your pocket!", scheduled[2].Message);
         Assert.Equal("Daily Reward!", scheduled[3].Title);
