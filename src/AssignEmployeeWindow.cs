@@ -200,7 +200,11 @@ public class AssignEmployeeWindow : MonoBehaviour
         // Must run before the rebuild, while slotEmployeeNumbers still points at the employee
         // being removed.
         UnAssignProfitsFromBuilding(slotNumber);
-        // Redraws the title and lock icons using the cleared slot flag and any level change made
+        // The repack below starts from three empty slots, so no card or Unassign button stays from
+        // before.
+        slot1_set = slot2_set = slot3_set = false;
+        for (int i = 0; i < 3; i++) buttons_unassign[i].SetActive(false);
+        // Redraws the title and lock icons using the cleared slot flags and any level change made
         // by the bonus reversal.
         SetWindow(buildingType);
 

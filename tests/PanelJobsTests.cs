@@ -207,6 +207,28 @@ public class PanelJobsTests
     }
 
     [Fact]
+    public void UnassignRepacksTheSlotsWithNoStaleCardLeft()
+    {
+        using var game = Started();
+        var staff = StaffPanelController.Instance;
+        for (int i = 0; i < 3; i++) staff.employees.Add(Employee(0, 0, 2));
+        ProgressionScript apartment = game.Data.buildings[0];
+        apartment.lvl = 3500; // all three slots open
+        game.Data.buildings[7].lvl = 5;
+        game.Do("tap OpenStaff");
+        game.Do("tap Staff/Apartment");
+        for (int i = 1; i <= 3; i++) game.Do("tap Employee(Clone)#" + i);
+        Assert.Equal(8, apartment.staffMultiplier);
+
+        game.Do("tap Slot1/Unassign");
+        Assert.True(Shown("Slot2/Unassign"));
+        Assert.False(Shown("StaffWindow/Slot3/Name"));
+        game.Do("tap Slot3/Unassign"); // no card left there to take the profits back twice
+        Assert.Equal(4, apartment.staffMultiplier);
+        Assert.Empty(Engine.LoggedExceptions);
+    }
+
+    [Fact]
     public void AssignRefusesAnotherBuildingsEmployeeAndAFullSlot()
     {
         using var game = Started();
