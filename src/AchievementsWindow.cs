@@ -203,9 +203,10 @@ public class AchievementsWindow : MonoBehaviour
         choosedBuilding = number;
         SetToggles();
         SetMedals();
-        // The selection is reset to tier 0. CheckFirstAvailable below then moves it to the first
-        // unclaimed tier of the new track.
+        // The selection is reset to tier 0. CheckFirstAvailable then moves it to the first
+        // unclaimed tier of the new track, which the label below names.
         choosedAchievement = 0;
+        CheckFirstAvailable(choosedBuilding);
         if (choosedBuilding < 10)
         {
             text_level.text = dataC.buildings[choosedBuilding].objectNameLocalized + " LVL " + achivementsValues[choosedAchievement].ToString();
@@ -214,8 +215,6 @@ public class AchievementsWindow : MonoBehaviour
         {
             text_level.text = LocalizationManager.GetTranslation("ALL BUSINESS") + " LVL " + achivementsValues[choosedAchievement].ToString();
         }
-        
-        CheckFirstAvailable(choosedBuilding);
     }
 
     public void ChooseAchievement(int number)
@@ -387,8 +386,9 @@ public class AchievementsWindow : MonoBehaviour
         CheckDots();
         CheckCompletedMedalsAmount();
         // Moves the selection to the first unclaimed tier in this track's leading run of claimed
-        // tiers.
+        // tiers, and names it in the label as a tap on its medal would.
         CheckFirstAvailable(choosedBuilding);
+        ChooseAchievement(choosedAchievement);
     }
 
     public void ExitWindow()

@@ -402,12 +402,15 @@ public class PanelJobsTests
         Assert.Equal(diamonds + 10, game.Data.diamonds);
         screen = game.Screen;
         Assert.Contains("Achievements/Amount: 2/605", screen);
+        Assert.Contains("Achievements/Tier: APARTMENT LVL 75", screen); // the tier the frame and Claim moved on to
         Assert.Contains("[Canvas/Achievements/Claim] [disabled]", screen);
         Assert.False(Shown("Tracks/Apartment/Dot") || Shown("HUD/Achievements/Dot"));
 
         game.Do("tap Medal1");
         Assert.Contains("Achievements/Tier: APARTMENT LVL 25", game.Screen);
         Assert.DoesNotContain("Achievements/Claim", game.Screen);
+        game.Do("tap Tracks/Apartment");
+        Assert.Contains("Achievements/Tier: APARTMENT LVL 75", game.Screen);
         game.Do("tap Achievements/Close");
         Assert.DoesNotContain("Achievements/Amount", game.Screen);
         Assert.Empty(Engine.LoggedExceptions);
