@@ -413,6 +413,13 @@ public class PanelJobsTests
         Assert.Contains("Achievements/Tier: APARTMENT LVL 75", game.Screen);
         game.Do("tap Achievements/Close");
         Assert.DoesNotContain("Achievements/Amount", game.Screen);
+
+        // A start with a reached tier shows the dot at once.
+        game.Data.buildings[0].lvl = 80;
+        game.Do("wait 31");
+        game.Restart();
+        game.Do("wait 1");
+        Assert.True(Shown("HUD/Achievements/Dot"));
         Assert.Empty(Engine.LoggedExceptions);
     }
 
