@@ -85,15 +85,18 @@ public static class Host
         return null;
     }
 
-    // A later-drawn image whose rect holds the object's point takes its taps, as Unity's raycast.
+    // A later-drawn image of the same canvas whose rect holds the object's point takes its taps, as
+    // Unity's raycast; the world and other canvases (a person's speech bubble) never cover it.
     static GameObject CoveredBy(GameObject target)
     {
         Vector3 point = target.transform.position;
+        Transform canvas = target.transform;
+        while (canvas.parent != null) canvas = canvas.parent;
         bool above = false;
         foreach (GameObject o in ActiveObjects())
         {
             if (o == target) above = true;
-            else if (above && !Inside(o, target) && o.GetComponent<Image>() != null && o.transform is RectTransform rect
+            else if (above && !Inside(o, target) && Inside(o, canvas.gameObject) && o.GetComponent<Image>() != null && o.transform is RectTransform rect
                 && Math.Abs(point.x - o.transform.position.x) * 2 < rect.sizeDelta.x && Math.Abs(point.y - o.transform.position.y) * 2 < rect.sizeDelta.y)
                 return o;
         }

@@ -61,6 +61,12 @@ public class GameJobsTests
         Assert.Equal(1f, game.Data.buildings[0].productionTime);
         Assert.Equal(2, Live("Floor(Clone)").Length);
         Assert.Equal(2, Live("Person8(Clone)").Length);
+
+        // A person's speech bubble in the world over the button doesn't take its tap.
+        GameObject bubble = Live("Person8(Clone)")[0].GetComponent<PersonController>().dialogBox_prefab;
+        UnityEngine.Object.Instantiate(bubble, Host.Find("Apartment/Upgrade", true).transform.position, Quaternion.identity);
+        game.Do("wait 0.1");
+        Assert.Equal("", game.Do("tap Apartment/Upgrade"));
         Assert.Empty(Engine.LoggedExceptions);
     }
 
