@@ -60,6 +60,7 @@ public static partial class GameScene
         clickDetector.smoothSpeed = 5;
         clickDetector.SmoothTime = 0.5f;
         clickDetector.canMove = true;
+        clickDetector.orthoZoomSpeed = 400; // a pinch across half the screen: 200 of the camera's 274..640
         camera.AddComponent<CameraShake>();
         mainMenu = camera.AddComponent<MainMenu>();
     }

@@ -1,5 +1,5 @@
-// Unity's part for the player: hands taps, touches, drags and keys to the game, runs the frames
-// and prints the screen. Program.cs reads the commands; the tests call the same methods.
+// Unity's part for the player: hands taps, touches, drags, pinches and keys to the game, runs the
+// frames and prints the screen. Program.cs reads the commands; the tests call the same methods.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,6 +28,10 @@ public static class Host
             case "touch" when numeric && numbers.Length == 2: Touch(new Vector2(numbers[0], numbers[1])); break;
             case "touch" when rest.Length > 0: TouchObject(rest); break;
             case "drag" when numeric && numbers.Length == 4: Drag(new Vector2(numbers[0], numbers[1]), new Vector2(numbers[2], numbers[3])); break;
+            case "pinch" when numeric && numbers.Length == 8:
+                Drag(new[] { new Vector2(numbers[0], numbers[1]), new Vector2(numbers[2], numbers[3]) },
+                    new[] { new Vector2(numbers[4], numbers[5]), new Vector2(numbers[6], numbers[7]) });
+                break;
             case "key" when rest == "escape": Key(KeyCode.Escape); break;
             case "set" when words.Length >= 3: Set(string.Join(" ", words.Skip(1).SkipLast(1)), words[^1]); break;
             case "wait" when numeric && numbers.Length == 1: Engine.RunFor(numbers[0]); break;
@@ -166,25 +170,29 @@ public static class Host
     // A one-finger touch: Began with the mouse button down on one frame, Ended on the next.
     public static void Touch(Vector2 point)
     {
-        Finger(point, TouchPhase.Began);
-        Finger(point, TouchPhase.Ended);
+        Fingers(new[] { point }, TouchPhase.Began);
+        Fingers(new[] { point }, TouchPhase.Ended);
         Engine.Touches = new UnityEngine.Touch[0];
     }
 
-    public static void Drag(Vector2 from, Vector2 to)
+    public static void Drag(Vector2 from, Vector2 to) => Drag(new[] { from }, new[] { to });
+
+    // Fingers (one for a drag, two for a pinch) moving together from their points to the others'
+    // over a few frames; the first finger is also the mouse.
+    public static void Drag(Vector2[] from, Vector2[] to)
     {
         const int steps = 10;
-        Finger(from, TouchPhase.Began);
+        Fingers(from, TouchPhase.Began);
         for (int i = 1; i <= steps; i++)
-            Finger(from + (to - from) * ((float)i / steps), TouchPhase.Moved);
-        Finger(to, TouchPhase.Ended);
+            Fingers(from.Select((f, n) => f + (to[n] - f) * ((float)i / steps)).ToArray(), TouchPhase.Moved);
+        Fingers(to, TouchPhase.Ended);
         Engine.Touches = new UnityEngine.Touch[0];
     }
 
-    static void Finger(Vector2 point, TouchPhase phase)
+    static void Fingers(Vector2[] points, TouchPhase phase)
     {
-        Engine.Touches = new[] { new UnityEngine.Touch { fingerId = 0, position = point, phase = phase } };
-        Engine.MousePosition = point;
+        Engine.Touches = points.Select((p, n) => new UnityEngine.Touch { fingerId = n, position = p, phase = phase }).ToArray();
+        Engine.MousePosition = points[0];
         Engine.MouseButtonDown = phase == TouchPhase.Began;
         Engine.Frame();
         Engine.MouseButtonDown = false;
