@@ -44,9 +44,13 @@ public static class SceneKit
         return t;
     }
 
-    // Plays I2's Localize component: the term's text in the current language, set when the scene loads.
-    public static TextMeshProUGUI Label(string name, GameObject parent, string term) =>
-        Text(name, parent, LocalizationManager.GetTranslation(term));
+    // A label with I2's Localize component: it shows the term's text in the current language.
+    public static TextMeshProUGUI Label(string name, GameObject parent, string term)
+    {
+        TextMeshProUGUI label = Text(name, parent);
+        label.gameObject.AddComponent<Localize>().Term = term;
+        return label;
+    }
 
     // A button wired to a handler, with its constant argument where the handler takes one.
     public static Button Button(string name, GameObject parent, Object target, string method, object argument = null, bool active = true)

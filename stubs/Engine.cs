@@ -320,12 +320,10 @@ namespace UnityEngine
             touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
         }
 
-        internal static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (Component c in components)
-                if (c is T found && !c.destroyed && c.gameObject.activeInHierarchy) return found;
-            return null;
-        }
+        internal static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        internal static T[] FindObjectsOfType<T>() where T : Object =>
+            components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy).OfType<T>().ToArray();
 
         internal static Camera MainCamera()
         {

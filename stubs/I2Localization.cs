@@ -1,12 +1,14 @@
 // Stand-in for the I2 Localization plug-in (the parts src/ does not hold): LocalizationManager reads
 // the game's terms file Resources/I2Languages.csv (header `Key,English,Polish`, one term a row,
-// RFC-4180 quoting) from the program's folder; the chosen language is kept in PlayerPrefs.
+// RFC-4180 quoting) from the program's folder; the chosen language is kept in PlayerPrefs. A label's
+// Localize component keeps its term and sets its text in the current language.
 // HindiFixer and RTLFixerTool are plain text helpers for src's RTLFixer (no letter shaping).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using TMPro;
 using UnityEngine;
 
 namespace I2.Loc
@@ -101,9 +103,11 @@ namespace I2.Loc
             return Term;
         }
 
-        // I2 would refresh every Localize component here; there are none in this build.
+        // Sets every active label again in the current language.
         public static void LocalizeAll(bool Force = false)
         {
+            foreach (Localize label in Engine.FindObjectsOfType<Localize>())
+                label.OnLocalize();
         }
 
         // Replaces each {[NAME]} with the first non-null GetParameterValue(NAME) of ParamManagers;
@@ -181,6 +185,25 @@ namespace I2.Loc
                 rows.Add(row);
             }
             return rows;
+        }
+    }
+
+    // A label's term: its text is the term's text in the current language, parameters applied, set
+    // when it is enabled and by LocalizeAll.
+    public class Localize : MonoBehaviour
+    {
+        public string Term;
+
+        void OnEnable()
+        {
+            OnLocalize();
+        }
+
+        internal void OnLocalize()
+        {
+            string text = LocalizationManager.GetTranslation(Term);
+            LocalizationManager.ApplyLocalizationParams(ref text);
+            GetComponent<TMP_Text>().text = text;
         }
     }
 

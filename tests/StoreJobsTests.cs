@@ -436,6 +436,7 @@ public class StoreJobsTests
         game.Do("tap Settings/Language");
         game.Do("tap Language/Polish");
         Assert.Equal("Polish", LocalizationManager.CurrentLanguage);
+        Assert.Contains("Canvas/Language/Title: " + T("LANGUAGE"), game.Screen); // the label switched at once
         game.Do("tap Language/Close");
         game.Do("tap OpenStore");
         string polish = Line(game, "Canvas/Store/Basic/Tickets");
