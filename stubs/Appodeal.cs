@@ -25,9 +25,9 @@ namespace AppodealAds.Unity.Api
         static IRewardedVideoAdListener listener;
         static bool loaded;
 
-        public static void initialize(string appKey, int adTypes) { }
+        public static void initialize(string appKey, int adType) { }
         public static void disableLocationPermissionCheck() { }
-        public static void setAutoCache(int adTypes, bool autoCache) { }
+        public static void setAutoCache(int adType, bool autoCache) { }
         public static void onResume() { }
 
         public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener)
@@ -35,24 +35,24 @@ namespace AppodealAds.Unity.Api
             Appodeal.listener = listener;
         }
 
-        public static void cache(int adTypes)
+        public static void cache(int adType)
         {
             loaded = true;
             if (listener != null) listener.onRewardedVideoLoaded();
         }
 
-        public static bool isLoaded(int adTypes)
+        public static bool isLoaded(int adType)
         {
             return loaded;
         }
 
-        public static bool isPrecache(int adTypes)
+        public static bool isPrecache(int adType)
         {
             return loaded;
         }
 
         // The listener re-caches from inside its callbacks, so the ad is used up before they run.
-        public static bool show(int adTypes, string placement)
+        public static bool show(int adType, string placement)
         {
             if (!loaded) return false;
             loaded = false;

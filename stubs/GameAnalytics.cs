@@ -5,15 +5,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-    public enum GAErrorSeverity
-    {
-        Undefined = 0,
-        Debug = 1,
-        Info = 2,
-        Warning = 3,
-        Error = 4,
-        Critical = 5
-    }
+    public enum GAErrorSeverity { Error }
 
     public static class GameAnalytics
     {

@@ -16,7 +16,7 @@ namespace I2.Loc
     // Implemented by src (I2GlobalParams): answers the value of a {[NAME]} parameter, or null.
     public interface ILocalizationParamsManager
     {
-        string GetParameterValue(string Param);
+        string GetParameterValue(string name);
     }
 
     // One source of terms: here, the terms file.
@@ -30,7 +30,7 @@ namespace I2.Loc
     public static class LocalizationManager
     {
         const string TermsFile = "Resources/I2Languages.csv";
-        const string LanguageKey = "I2 Language";   // the PlayerPrefs key that keeps the chosen language
+        const string LanguageKey = "Language";   // the PlayerPrefs key that keeps the chosen language
 
         static readonly LanguageSourceData source = new LanguageSourceData();
         static bool loaded;
@@ -76,14 +76,15 @@ namespace I2.Loc
             }
         }
 
-        // Exact name match; the flags are accepted as in I2's signature.
-        public static bool HasLanguage(string Language, bool AllowDiscartingRegion = true, bool Initialize = true, bool SkipDisabled = true)
+        // Whether the terms file has a language of that exact name; SetLanguage's flags change nothing here.
+        public static bool HasLanguage(string language, params bool[] flags)
         {
             UpdateSources();
-            return source.Languages.Contains(Language);
+            return source.Languages.Contains(language);
         }
 
-        public static List<string> GetAllLanguages(bool SkipDisabled = true)
+        // The terms file's languages; the dropdown's flag changes nothing here.
+        public static List<string> GetAllLanguages(bool flag)
         {
             UpdateSources();
             return new List<string>(source.Languages);
@@ -91,20 +92,20 @@ namespace I2.Loc
 
         // The term's text in CurrentLanguage; the term itself (and a warning, once) when the file
         // lacks the term or has no text for it in that language.
-        public static string GetTranslation(string Term)
+        public static string GetTranslation(string term)
         {
-            if (Term == "") return "";
+            if (term == "") return "";
             string language = CurrentLanguage;
             int column = source.Languages.IndexOf(language);
-            if (source.Terms.TryGetValue(Term, out string[] texts) && column >= 0 && texts[column] != "")
+            if (source.Terms.TryGetValue(term, out string[] texts) && column >= 0 && texts[column] != "")
                 return texts[column];
-            if (MissingTerms.Add(language + ": " + Term))
-                Debug.LogWarning("I2 Localization: no " + language + " text for term: " + Term);
-            return Term;
+            if (MissingTerms.Add(language + ": " + term))
+                Debug.LogWarning("I2 Localization: no " + language + " text for term: " + term);
+            return term;
         }
 
-        // Sets every active label again in the current language.
-        public static void LocalizeAll(bool Force = false)
+        // Sets every active label again in the current language; each call does, forced or not.
+        public static void LocalizeAll(bool force = false)
         {
             foreach (Localize label in Engine.FindObjectsOfType<Localize>())
                 label.OnLocalize();

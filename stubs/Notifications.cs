@@ -7,10 +7,7 @@ using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
 {
-    public enum NotificationIcon
-    {
-        Message = 0
-    }
+    public enum NotificationIcon { Message }
 
     public record ScheduledNotification(int Id, TimeSpan Delay, string Title, string Message);
 
@@ -19,7 +16,7 @@ namespace Assets.SimpleAndroidNotifications
         public static readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
         static int lastId;
 
-        public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color smallIconColor, NotificationIcon smallIcon = NotificationIcon.Message)
+        public static int SendWithAppIcon(TimeSpan delay, string title, string message, Color iconColor, NotificationIcon icon)
         {
             var notification = new ScheduledNotification(++lastId, delay, title, message);
             Scheduled.Add(notification);

@@ -8,13 +8,10 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform
+    public static class PlayGamesPlatform
     {
-        static readonly PlayGamesPlatform instance = new PlayGamesPlatform();
-
-        public static PlayGamesPlatform Activate()
+        public static void Activate()
         {
-            return instance;
         }
     }
 }
@@ -53,10 +50,10 @@ namespace UnityEngine
 
         public static ILocalUser localUser { get { return player; } }
 
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        public static void ReportProgress(string id, double progress, Action<bool> callback)
         {
-            if (!ReportedAchievements.Contains(achievementID))
-                ReportedAchievements.Add(achievementID);
+            if (!ReportedAchievements.Contains(id))
+                ReportedAchievements.Add(id);
             callback(true);
         }
 

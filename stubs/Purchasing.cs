@@ -8,17 +8,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable = 0, NonConsumable = 1, Subscription = 2 }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete = 0, Pending = 1 }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
-    public enum PurchaseFailureReason
-    {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
-    }
+    // The type of the reason src's OnPurchaseFailed takes; nothing here calls it.
+    public enum PurchaseFailureReason { }
 
     public interface IPurchasingModule { }
 
@@ -38,9 +35,9 @@ namespace UnityEngine.Purchasing
     {
         readonly Dictionary<string, string> ids = new Dictionary<string, string>();
 
-        public void Add(string id, params string[] stores)
+        public void Add(string id, string store)
         {
-            foreach (string store in stores) ids[store] = id;
+            ids[store] = id;
         }
 
         public IEnumerator<KeyValuePair<string, string>> GetEnumerator() { return ids.GetEnumerator(); }
@@ -50,12 +47,12 @@ namespace UnityEngine.Purchasing
     // The products are not kept: there is no store to send them to.
     public class ConfigurationBuilder
     {
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
-        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+        public ConfigurationBuilder AddProduct(string id, ProductType type, IDs ids)
         {
             return this;
         }
@@ -85,16 +82,15 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        public Product(ProductDefinition definition, ProductMetadata metadata, bool availableToPurchase = true)
+        public Product(ProductDefinition definition, ProductMetadata metadata)
         {
             this.definition = definition;
             this.metadata = metadata;
-            this.availableToPurchase = availableToPurchase;
         }
 
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase { get; }
+        public bool availableToPurchase => true;
     }
 
     public class ProductCollection
@@ -127,7 +123,7 @@ namespace UnityEngine.Purchasing
     {
         void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
-        void OnPurchaseFailed(Product i, PurchaseFailureReason p);
+        void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
     }
 
@@ -162,17 +158,12 @@ namespace UnityEngine.Purchasing
                 listener.OnInitialized(TestStore, new Extensions());
         }
 
-        // The extensions that go with TestStore: restoring finds nothing to restore.
-        class Extensions : IExtensionProvider, IAppleExtensions
+        // The extensions that go with TestStore: none (src asks for Apple's on Apple platforms only).
+        class Extensions : IExtensionProvider
         {
             public T GetExtension<T>() where T : IStoreExtension
             {
-                return this is T extension ? extension : default;
-            }
-
-            public void RestoreTransactions(Action<bool> callback)
-            {
-                callback(true);
+                return default;
             }
         }
     }

@@ -16,29 +16,20 @@ namespace UnityEngine
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
+        // A damped approach: the velocity turns, a share deltaTime / smoothTime a step, toward the one
+        // that would cover the gap in smoothTime (at most maxSpeed); a step that would reach the
+        // target ends on it, at rest.
         public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
-            // Critically damped spring, as Unity's SmoothDamp.
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float xo = omega * deltaTime;
-            float exp = 1f / (1f + xo + 0.48f * xo * xo + 0.235f * xo * xo * xo);
-            Vector2 change = current - target;
-            float maxChange = maxSpeed * smoothTime;
-            if (change.magnitude > maxChange)
-                change = change * (maxChange / change.magnitude);
-            Vector2 temp = (currentVelocity + change * omega) * deltaTime;
-            currentVelocity = (currentVelocity - temp * omega) * exp;
-            Vector2 output = current - change + (change + temp) * exp;
-            if (Dot(target - current, output - target) > 0)
-            {
-                output = target;
-                currentVelocity = (output - target) * (1f / deltaTime);
-            }
-            return output;
+            Vector2 gap = target - current;
+            Vector2 wanted = gap * (1f / smoothTime);
+            if (wanted.magnitude > maxSpeed) wanted = wanted * (maxSpeed / wanted.magnitude);
+            currentVelocity = currentVelocity + (wanted - currentVelocity) * Math.Min(1f, deltaTime / smoothTime);
+            Vector2 step = currentVelocity * deltaTime;
+            if (step.magnitude < gap.magnitude) return current + step;
+            currentVelocity = zero;
+            return target;
         }
-
-        static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);

@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -99,9 +99,9 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, value);
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -219,7 +219,7 @@ namespace UnityEngine
         public bool interactable = true;
     }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2 }
+    public enum TextAnchor { UpperLeft }
 
     public class GUIStyleState
     {
@@ -245,6 +245,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         // At the end of the frame the scene is torn down and built again by the host's builder.
-        public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoadScene();
+        public static void LoadScene(int scene) => Engine.RequestLoadScene();
     }
 }
