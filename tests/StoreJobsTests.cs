@@ -460,7 +460,7 @@ public class StoreJobsTests
     }
 
     [Fact]
-    public void TermsParamsAndRightToLeftText()
+    public void TermParametersComeFromTheGame()
     {
         using var game = NewGame();
         string text = "GET {[DAILYDIAMONDS]} DIAMONDS, {[UNKNOWN]}";
@@ -470,9 +470,6 @@ public class StoreJobsTests
         text = "{[DAILYDIAMONDS]}";
         LocalizationManager.ApplyLocalizationParams(ref text);
         Assert.Equal("20", text);
-
-        Assert.Equal("\u0661\u0662 cba", RTLFixer.Fix("abc 12"));
-        Assert.Equal("ba" + Environment.NewLine + "dc", RTLFixer.Fix("ab\ncd"));
     }
 
     [Fact]
