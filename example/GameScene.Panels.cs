@@ -43,7 +43,7 @@ public static partial class GameScene
             upgrades.yOffset = 200;
             upgrades.b0yOffset = 100;
             Sprite[] icons = Sprites("UpgradeIcon", 11);
-            // DECIDE: one upgrade per business, BANK's (9) doubles every business; price x8 a level.
+            // One upgrade per business, BANK's (9) doubles every business; price x8 a level.
             upgrades.upgradesData = Enumerable.Range(0, 11).Select(i => new Upgradescontroller.Upgrade
             {
                 objectToUpgradeNumber = i < 10 ? i : 0,
@@ -83,7 +83,7 @@ public static partial class GameScene
             staff = panelStaff.AddComponent<StaffPanelController>();
             staff.names = EmployeeNames.ToList();
             staff.faces = Sprites("Face", 10).ToList();
-            // DECIDE: profit type keys (income x, levels +, speed x); [3] is "no profit" (amount 1).
+            // Profit type keys (income x, levels +, speed x); [3] is "no profit" (amount 1).
             staff.profitsTypes = new List<string> { "PROFIT INCOME", "PROFIT LEVELS", "PROFIT SPEED", "" };
             staff.buildingTypes = BusinessTerms.ToList();
             staff.buildings = businesses.ToList();
@@ -307,7 +307,7 @@ public static partial class GameScene
 
         // ---- Daily rewards ----
 
-        // DECIDE: the week's rewards (type, amount), day 1..7.
+        // The week's rewards (type, amount), day 1..7.
         static readonly (string type, int amount)[] DailyRewards =
             { ("diamond", 5), ("ticket", 1), ("diamond", 10), ("bonus", 1), ("ticket", 3), ("diamond", 20), ("employee", 1) };
 
@@ -390,7 +390,7 @@ public static partial class GameScene
 
         // ---- Quests ----
 
-        // DECIDE: the quests, in order (the quest button shows from apartment lvl 50).
+        // The quests, in order (the quest button shows from apartment lvl 50).
         static readonly (bool hires, int building, int target, double diamonds)[] QuestList =
         {
             (false, 0, 75, 10), (false, 1, 60, 10), (true, 0, 3, 15), (false, 2, 50, 15),

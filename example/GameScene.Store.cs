@@ -9,7 +9,7 @@ using static SceneKit;
 
 public static partial class GameScene
 {
-    // DECIDE: the standard prices in dollars (the billing stand-in never gives store prices), index =
+    // The standard prices in dollars (the billing stand-in never gives store prices), index =
     // product: packs 0..10 by their worth, the special offer, then the diamond packs 12..17 rising
     // (about +38/65/100/110/133 % diamonds a dollar over the first, near the IAP_13..17_P labels).
     static readonly List<float> StoreStandardPrices = new List<float>
@@ -18,7 +18,7 @@ public static partial class GameScene
         0.99f, 1.99f, 3.99f, 8.49f, 16.99f, 32.99f,
     };
 
-    // DECIDE: the basic products' prices in diamonds: 5 tickets, 6/12/24 h of income, x2 for 6/12/24 h.
+    // The basic products' prices in diamonds: 5 tickets, 6/12/24 h of income, x2 for 6/12/24 h.
     static readonly int[] StoreBasicPrices = { 25, 50, 90, 160, 40, 70, 120 };
     static readonly string[] StoreBasicLabels =
         { "5 AD TICKETS", null, null, null, "X2 INCOME FOR 6 H", "X2 INCOME FOR 12 H", "X2 INCOME FOR 24 H" };
@@ -236,7 +236,7 @@ public static partial class GameScene
         panel.x5Mark = Label("X5", timePanel, "X5").gameObject;
         panel.prefab_moneyStack = moneyStack;
         panel.prefab_Window_Profit = profitWindow;
-        // DECIDE: a full-screen button for `tap`; a `touch` anywhere counts too (one or the other).
+        // A full-screen button for `tap`; a `touch` anywhere counts too (one or the other).
         Button("Tap", timePanel, panel, "Tap");
         Prefab(timePanel);
 
@@ -261,7 +261,7 @@ public static partial class GameScene
         ufo.AddComponent<BoxCollider2D>().size = new Vector2(60, 30);
         ufo.AddComponent<SpriteRenderer>().sprite = new Sprite("ufo");
         UfoController ufoScript = ufo.AddComponent<UfoController>();
-        ufoScript.speed = 0.002f;   // DECIDE: the Lerp step a frame: 500 frames, about 8 s at 60 fps (16 s in eco mode)
+        ufoScript.speed = 0.002f;   // The Lerp step a frame: 500 frames, about 8 s at 60 fps (16 s in eco mode)
         ufoScript.moneyStack = moneyStack;
         ufoScript.adWindow_prefab = ufoWindow;
         ufoPrefab = Prefab(ufo);

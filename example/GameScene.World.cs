@@ -9,7 +9,7 @@ using static SceneKit;
 
 public static partial class GameScene
 {
-    // DECIDE: the economy. (start price, income per level per cycle, cycle seconds, price growth)
+    // The economy. (start price, income per level per cycle, cycle seconds, price growth)
     static readonly (double price, double income, int seconds, float growth)[] Economy =
     {
         (2, 1, 2, 1.08f),
@@ -24,7 +24,7 @@ public static partial class GameScene
         (3e10, 1.1e10, 4320, 1.07f),
     };
 
-    // DECIDE: the map's cities, in prestige order (city n covers prestige levels 5n-4..5n).
+    // The map's cities, in prestige order (city n covers prestige levels 5n-4..5n).
     static readonly (string city, string country)[] Cities =
     {
         ("NEW YORK", "USA"), ("LONDON", "UNITED KINGDOM"), ("PARIS", "FRANCE"), ("BERLIN", "GERMANY"),
@@ -33,7 +33,7 @@ public static partial class GameScene
         ("SYDNEY", "AUSTRALIA"), ("RIO DE JANEIRO", "BRAZIL"),
     };
 
-    // DECIDE: three interiors a business besides the plain room 0, priced in diamonds.
+    // Three interiors a business besides the plain room 0, priced in diamonds.
     static readonly (string title, int price)[] InteriorStyles = { ("MODERN", 10), ("CLASSIC", 25), ("LUXURY", 50) };
 
     static void BuildBusinesses()
@@ -71,7 +71,7 @@ public static partial class GameScene
         {
             upgradeStartPrice = e.price, incomeConstance = e.income, startProductionTime = e.seconds, upgradePriceMultiplier = e.growth,
         }).ToArray();
-        // DECIDE: prestige 10 (the first target) at about 4.9e6 money earned in all.
+        // Prestige 10 (the first target) at about 4.9e6 money earned in all.
         dataC.prestige_int_1 = dataC.target_prestige_int_1 = 10;
         dataC.prestige_int_2 = dataC.target_prestige_int_2 = 16;
         dataC.tutorial_numbers = Zeros(7);
