@@ -26,9 +26,9 @@ public static partial class GameScene
         Button("Map", hud, ui, "OpenMapPanel");
         Button("TvAd", hud, tvAdWindow, "SetActive", true);
         Button achievements = Button("Achievements", hud, achievementsWindow, "SetActive", true);
-        Wire(achievements, Object.FindObjectOfType<AchievementsWindow>(), "SetWindow");
-        ui.n_dot_achievements = Ui("Dot", achievements.gameObject, false);
         ui.achievementsWindow = Object.FindObjectOfType<AchievementsWindow>();
+        Wire(achievements, ui.achievementsWindow, "SetWindow");
+        ui.n_dot_achievements = Ui("Dot", achievements.gameObject, false);
 
         Button daily = Button("DailyReward", hud, dailyRewardsWindow, "SetActive", true, false);
         Wire(daily, dailyRewardsWindow.GetComponent<NewDailyRewardsWIndow>(), "SetWindow");

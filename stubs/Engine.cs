@@ -322,8 +322,9 @@ namespace UnityEngine
 
         internal static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-        internal static T[] FindObjectsOfType<T>() where T : Object =>
-            components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy).OfType<T>().ToArray();
+        // Looked up as they are needed: FindObjectOfType stops at the first.
+        internal static IEnumerable<T> FindObjectsOfType<T>() where T : Object =>
+            components.Where(c => !c.destroyed && c.gameObject.activeInHierarchy).OfType<T>();
 
         internal static Camera MainCamera()
         {

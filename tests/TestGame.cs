@@ -35,8 +35,8 @@ public sealed class TestGame : IDisposable
     public void Restart(double hoursAway = 0, double giftHoursAgo = 0)
     {
         Engine.Quit();
-        if (hoursAway > 0) SaveSystem.SetString("DateString", DateTime.Now.AddHours(-hoursAway).ToBinary().ToString());
-        if (giftHoursAgo > 0) SaveSystem.SetString("GiftDateString", DateTime.Now.AddHours(-giftHoursAgo).ToBinary().ToString());
+        if (hoursAway > 0) SaveTimeAgo("DateString", TimeSpan.FromHours(hoursAway));
+        if (giftHoursAgo > 0) SaveTimeAgo("GiftDateString", TimeSpan.FromHours(giftHoursAgo));
         if (hoursAway > 0 || giftHoursAgo > 0) SaveSystem.SaveToDisk();
         Start();
     }
@@ -45,9 +45,13 @@ public sealed class TestGame : IDisposable
     public void PauseAndResume(double secondsAway)
     {
         Do("pause");
-        SaveSystem.SetString("DateString", DateTime.Now.AddSeconds(-secondsAway).ToBinary().ToString());
+        SaveTimeAgo("DateString", TimeSpan.FromSeconds(secondsAway));
         Do("resume");
     }
+
+    // A saved time (as SavingScript keeps it) that long before now.
+    static void SaveTimeAgo(string key, TimeSpan ago) =>
+        SaveSystem.SetString(key, DateTime.Now.Subtract(ago).ToBinary().ToString());
 
     // Tutorial 0 to its end: its two waiting steps take a press (and buy the apartment), OK the rest.
     public void FinishFirstTutorial()
