@@ -47,6 +47,7 @@ public static partial class GameScene
         for (int i = 0; i < ui.panels.Count; i++)
             ui.mainButtons.Add(Button("Open" + ui.panels[i].name, bar, ui, "OpenPanel", i, false).gameObject);
         Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaMode>(), "OpenIkeaMode");
+        Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaMode>().panel_ui, "SetActive", true);
         Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaPanelController>(), "ResetPanel");
         ui.n_dot_b2 = Ui("Dot", ui.mainButtons[2], false);
         ui.n_dot_b4 = Ui("Dot", ui.mainButtons[4], false);

@@ -279,6 +279,9 @@ public class GameJobsTests
         game.Do("touch Floor(Clone)");
         Assert.Empty(Live("InteriorFrame"));
         Assert.True(ClickDetector.Instance.canMove);
+        game.Do("tap OpenInteriors"); // the tab shows its text and Close again
+        Assert.Contains("Interiors/Info: TAP A FLOOR TO CHOOSE ITS INTERIOR", game.Screen);
+        Assert.Contains("[Canvas/Interiors/Interiors/Close]", game.Screen);
         Assert.Empty(Engine.LoggedExceptions);
     }
 
