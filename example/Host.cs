@@ -187,6 +187,7 @@ public static class Host
             Fingers(from.Select((f, n) => f + (to[n] - f) * ((float)i / steps)).ToArray(), TouchPhase.Moved);
         Fingers(to, TouchPhase.Ended);
         Engine.Touches = new UnityEngine.Touch[0];
+        Engine.Frame(); // a frame with the fingers lifted ends the gesture
     }
 
     static void Fingers(Vector2[] points, TouchPhase phase)

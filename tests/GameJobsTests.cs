@@ -325,12 +325,13 @@ public class GameJobsTests
             game.Do("drag 1000 960 0 960");
         game.Do("wait 1");
         Assert.Equal(2565, CameraAt.x);
-        // Two fingers closing across half the screen zoom out to the widest view; opening across the
-        // whole screen, in to the closest.
-        game.Do("pinch 270 960 810 960 500 960 580 960");
-        Assert.InRange(Camera.main.orthographicSize, 640, ClickDetector.Instance.cameraMaxSize);
+        // Two fingers opening across the whole screen zoom in to the closest view; closing from the
+        // whole screen to half of it twice in a row, out by 200 each time.
         game.Do("pinch 500 960 580 960 0 960 1080 960");
         Assert.Equal(ClickDetector.Instance.cameraMinSize, Camera.main.orthographicSize);
+        game.Do("pinch 0 960 1080 960 270 960 810 960");
+        game.Do("pinch 0 960 1080 960 270 960 810 960");
+        Assert.InRange(Camera.main.orthographicSize, 600, ClickDetector.Instance.cameraMaxSize);
 
         game.SetMoney(100);
         game.Do("tap Office/Upgrade");
