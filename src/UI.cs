@@ -638,12 +638,15 @@ public class UI : MonoBehaviour
         WaitForSeconds wait = new WaitForSeconds(1);
         NewTVadWindow tvADWindow = MyADManager.Instance.tvAdWindow.GetComponent<NewTVadWindow>();
 
-        // The TV-ad boost: income x4 (the "XX" parameter reads X4), times the starter pack's x2.
-        tvADMultiplier = 4 * dataC.tvadMultiplier;
-        UpdateUIEvent();
-
         while (savingScript.tvADCounter > 0)
         {
+            // The TV-ad boost: income x4 (the "XX" parameter reads X4), times the starter pack's
+            // x2, also when the pack is bought while the boost runs.
+            if (tvADMultiplier != 4 * dataC.tvadMultiplier)
+            {
+                tvADMultiplier = 4 * dataC.tvadMultiplier;
+                UpdateUIEvent();
+            }
             int counter = savingScript.tvADCounter;
             tvADWindow.UpdateTimerText(counter / 3600, counter % 3600 / 60, counter % 60);
             yield return wait;

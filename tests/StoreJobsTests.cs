@@ -181,11 +181,13 @@ public class StoreJobsTests
             game.Do("tap Processing/Exit");
             Assert.Contains("[Canvas/RateWindow(Clone)/Rate]", game.Screen);
 
-            // The starter pack doubles the TV-ad boost: x8.
-            game.Do("tap Special/Buy1");
-            game.Do("tap Processing/Exit");
+            // The starter pack doubles the TV-ad boost, one already running too: x8.
             game.Do("tap HUD/TvAd");
             game.Do("tap TvAdWindow/Watch");
+            game.Do("wait 1");
+            Assert.Equal(4, UI.Instance.tvADMultiplier);
+            game.Do("tap Special/Buy1");
+            game.Do("tap Processing/Exit");
             game.Do("wait 1");
             Assert.Equal(8, UI.Instance.tvADMultiplier);
             Assert.Empty(Engine.LoggedExceptions);
