@@ -1,6 +1,5 @@
 // Stand-in for the GameAnalytics SDK (GameAnalyticsSDK): nothing is sent anywhere; each event is
-// logged (Debug.Log) and kept in GameAnalytics.Events, in the order the game raised them.
-using System.Collections.Generic;
+// logged (Debug.Log).
 using UnityEngine;
 
 namespace GameAnalyticsSDK
@@ -9,9 +8,6 @@ namespace GameAnalyticsSDK
 
     public static class GameAnalytics
     {
-        // "design: <eventName>" or "error: <severity>: <message>"
-        public static readonly List<string> Events = new List<string>();
-
         public static void Initialize()
         {
             Debug.Log("GameAnalytics: initialized");
@@ -29,7 +25,6 @@ namespace GameAnalyticsSDK
 
         static void Add(string gameEvent)
         {
-            Events.Add(gameEvent);
             Debug.Log("GameAnalytics " + gameEvent);
         }
     }

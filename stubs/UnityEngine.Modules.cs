@@ -195,21 +195,16 @@ namespace UnityEngine
 
     public sealed class Animator : Behaviour
     {
-        public string lastTrigger;
-        public string lastState;
-
-        public void SetTrigger(string name) => lastTrigger = name;
-        public void Play(string stateName) => lastState = stateName;
+        public void SetTrigger(string name) { }
+        public void Play(string stateName) { }
     }
 
     public sealed class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public AudioClip lastClip;
-        public int playCount;
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale) { lastClip = clip; playCount++; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class CanvasGroup : Behaviour
