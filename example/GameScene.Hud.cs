@@ -46,9 +46,11 @@ public static partial class GameScene
         ui.panelTutorials = new List<int> { 6, 1, -1, 4, 2, -1, -1 };
         for (int i = 0; i < ui.panels.Count; i++)
             ui.mainButtons.Add(Button("Open" + ui.panels[i].name, bar, ui, "OpenPanel", i, false).gameObject);
-        Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaMode>(), "OpenIkeaMode");
-        Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaMode>().panel_ui, "SetActive", true);
-        Wire(ui.mainButtons[2].GetComponent<Button>(), Object.FindObjectOfType<IkeaPanelController>(), "ResetPanel");
+        Button openInteriors = ui.mainButtons[2].GetComponent<Button>();
+        IkeaMode ikeaMode = Object.FindObjectOfType<IkeaMode>();
+        Wire(openInteriors, ikeaMode, "OpenIkeaMode");
+        Wire(openInteriors, ikeaMode.panel_ui, "SetActive", true);
+        Wire(openInteriors, Object.FindObjectOfType<IkeaPanelController>(), "ResetPanel");
         ui.n_dot_b2 = Ui("Dot", ui.mainButtons[2], false);
         ui.n_dot_b4 = Ui("Dot", ui.mainButtons[4], false);
         ui.n_dot_b5 = Ui("Dot", ui.mainButtons[5], false);
