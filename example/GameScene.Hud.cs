@@ -51,6 +51,7 @@ public static partial class GameScene
         Wire(openInteriors, ikeaMode, "OpenIkeaMode");
         Wire(openInteriors, ikeaMode.panel_ui, "SetActive", true);
         Wire(openInteriors, Object.FindObjectOfType<IkeaPanelController>(), "ResetPanel");
+        Wire(ui.mainButtons[6].GetComponent<Button>(), panelSettings, "SetActive", true);
         ui.n_dot_b2 = Ui("Dot", ui.mainButtons[2], false);
         ui.n_dot_b4 = Ui("Dot", ui.mainButtons[4], false);
         ui.n_dot_b5 = Ui("Dot", ui.mainButtons[5], false);

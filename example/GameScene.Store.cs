@@ -286,9 +286,9 @@ public static partial class GameScene
         Button("Facebook", panelSettings, mainMenu, "Facebook");
         Button("Reddit", panelSettings, mainMenu, "Reddit");
         Button("CloudStorage", panelSettings, mainMenu, "ShowCloudStorageWindow");
-        // ExitMenu saves and activates mainmenuWindow, the view the settings cover (the HUD, already
-        // active); the settings panel stays active, so the exit hides it by showing panel 0.
-        mainMenu.mainmenuWindow = hud;
+        // ExitMenu saves and hides mainmenuWindow, the settings panel, which its bottom-bar button
+        // shows again; the exit then shows panel 0.
+        mainMenu.mainmenuWindow = panelSettings;
         Wire(Button("Exit", panelSettings, mainMenu, "ExitMenu"), ui, "OpenPanel", 0);
         Button("ResetProgress", panelSettings, saving, "RemoveSave");
         mainMenu.text_version = Text("Version", panelSettings);

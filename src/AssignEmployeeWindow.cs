@@ -429,18 +429,18 @@ public class AssignEmployeeWindow : MonoBehaviour
                         faceIconsImages[i].gameObject.SetActive(true);
                         icons_unlocked[i].SetActive(false);
                     }
-                    else
+                    else if (i == 0)
                     {
                         faceIconsImages[i].gameObject.SetActive(false);
                         icons_unlocked[i].SetActive(true);
                     }
 
-                    if (slot2_set && i == 0)
+                    if (slot2_set && i == 1)
                     {
                         faceIconsImages[i].gameObject.SetActive(true);
                         icons_unlocked[i].SetActive(false);
                     }
-                    else
+                    else if (i == 1)
                     {
                         faceIconsImages[i].gameObject.SetActive(false);
                         icons_unlocked[i].SetActive(true);
@@ -466,7 +466,7 @@ public class AssignEmployeeWindow : MonoBehaviour
                     faceIconsImages[i].gameObject.SetActive(true);
                     icons_unlocked[i].SetActive(false);
                 }
-                else
+                else if (i == 0)
                 {
                     faceIconsImages[i].gameObject.SetActive(false);
                     icons_unlocked[i].SetActive(true);
@@ -477,7 +477,7 @@ public class AssignEmployeeWindow : MonoBehaviour
                     faceIconsImages[i].gameObject.SetActive(true);
                     icons_unlocked[i].SetActive(false);
                 }
-                else
+                else if (i == 1)
                 {
                     faceIconsImages[i].gameObject.SetActive(false);
                     icons_unlocked[i].SetActive(true);
@@ -488,7 +488,7 @@ public class AssignEmployeeWindow : MonoBehaviour
                     faceIconsImages[i].gameObject.SetActive(true);
                     icons_unlocked[i].SetActive(false);
                 }
-                else
+                else if (i == 2)
                 {
                     faceIconsImages[i].gameObject.SetActive(false);
                     icons_unlocked[i].SetActive(true);

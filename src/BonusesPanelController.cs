@@ -99,6 +99,7 @@ public class BonusesPanelController : MonoBehaviour
             window.GetComponent<NewBonusWindow>().SetWindow(golden);
             dataC.RemoveDiamonds(50 * price);
             dataC.buyedBonuses++;
+            systemAchievements.CheckBonusAchievement(dataC.buyedBonuses);
             // When secondFreeBox equals 1, a paid purchase also calls ui.AddGift_Bonus and
             // refreshes the price label.
             if (dataC.secondFreeBox == 1)

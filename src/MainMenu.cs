@@ -169,7 +169,7 @@ public class MainMenu : MonoBehaviour
     public void ExitMenu()
     {
         savingScript.SaveAllData();
-        mainmenuWindow.SetActive(true);
+        mainmenuWindow.SetActive(false);
     }
 
 }

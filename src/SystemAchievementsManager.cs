@@ -138,7 +138,7 @@ public class SystemAchievementsManager : MonoBehaviour
         else if (number == 15)
             ReportAchievement("YOUR_ACHIEVEMENT_ID_EMPLOYEE_15");
         else if (number == 20)
-            ReportAchievement("YOUR_ACHIEVEMENT_ID_BONUS_30");
+            ReportAchievement("YOUR_ACHIEVEMENT_ID_EMPLOYEE_20");
     }
 
     public void CheckBonusAchievement(int number)

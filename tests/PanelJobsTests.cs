@@ -219,6 +219,7 @@ public class PanelJobsTests
         game.Do("tap Staff/Apartment");
         for (int i = 1; i <= 3; i++) game.Do("tap Employee(Clone)#" + i);
         Assert.Equal(8, apartment.staffMultiplier);
+        Assert.True(Shown("Slot1Status/Face") && Shown("Slot2Status/Face") && Shown("Slot3Status/Face"));
 
         game.Do("tap Slot1/Unassign");
         Assert.True(Shown("Slot2/Unassign"));
@@ -255,6 +256,7 @@ public class PanelJobsTests
         game.Do("tap Employee(Clone)#2");
         Assert.Equal(new[] { 0, 0, -1 }, staff.employees.Select(e => e.assigned));
         Assert.Equal(1007, game.Data.buildings[0].lvl);
+        Assert.True(Shown("Slot1Status/Face") && Shown("Slot2Status/Face"));
     }
 
     // ---- 9. Bonus boxes ----
@@ -262,6 +264,7 @@ public class PanelJobsTests
     [Fact]
     public void BonusBoxRaisesOneBarOfABoughtBusiness()
     {
+        Social.ReportedAchievements.Clear();
         using var game = Started();
         game.Data.buildings[8].lvl = 5;
         game.SetDiamonds(300);
@@ -270,6 +273,7 @@ public class PanelJobsTests
 
         Assert.Equal("", game.Do("tap BasicBox"));
         Assert.Equal(250, game.Data.diamonds);
+        Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_BONUS_01" }, Social.ReportedAchievements);
         Assert.Matches("BonusWindow/Business: (APARTMENT|ARCADE)", game.Screen);
         game.Do("wait 1.5");
         Assert.Equal(10, bonuses.Sum(b => b.bonus_value.Sum()));
@@ -448,6 +452,13 @@ public class PanelJobsTests
         game.Do("tap NewEmployee/OK");
         game.Do("tap HUD/Achievements");
         Assert.Equal("achievements: YOUR_ACHIEVEMENT_ID_UPGRADE_01, YOUR_ACHIEVEMENT_ID_EMPLOYEE_01, YOUR_ACHIEVEMENT_ID_BONUS_01", game.Do("tap PlatformAchievements").Trim());
+
+        game.Do("tap Achievements/Close");
+        game.Data.buyedEmployees = 19;
+        game.SetMoney(1e20);
+        game.Do("tap OpenStaff");
+        game.Do("tap HireMoney");
+        Assert.Equal("YOUR_ACHIEVEMENT_ID_EMPLOYEE_20", Social.ReportedAchievements.Last());
     }
 
     // ---- 24. Tutorials ----

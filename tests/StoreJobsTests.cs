@@ -417,6 +417,8 @@ public class StoreJobsTests
         game.Do("tap Settings/Exit");
         Assert.DoesNotContain("Canvas/Settings", game.Screen);
         Assert.Contains("[Canvas/Businesses/Apartment/Upgrade]", game.Screen);
+        game.Do("tap OpenSettings");
+        Assert.Contains("[Canvas/Settings/Exit]", game.Screen);
         game.Restart();
         Assert.Equal(0.3f, SoundController.Instance.musicLevel_main);
         Assert.Equal(0.6f, SoundController.Instance.soundLevel_main);
