@@ -34,6 +34,7 @@ public class NewBonusWindow : MonoBehaviour
 
     bool animateSlider;
     bool animationWorking;
+    bool bonusRaised;
 
     List<int> randValues;
 
@@ -73,7 +74,7 @@ public class NewBonusWindow : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            if (i == bonusNumber)
+            if (i == bonusNumber && bonusRaised)
             {
                 sliders[i].value = bonusesPanelController.bonuses[buildingType].bonus_value[i] - 10;
             }
@@ -117,6 +118,7 @@ public class NewBonusWindow : MonoBehaviour
             if (bonusesPanelController.bonuses[buildingType].bonus_value[bonusNumber] < 30)
             {
                 bonusesPanelController.bonuses[buildingType].bonus_value[bonusNumber] += 10;
+                bonusRaised = true;
             }
         }
         else

@@ -42,13 +42,13 @@ public class NewDailyRewardsWIndow : MonoBehaviour
 
     public void SetWindow()
     {
+        if (dataC.daysInARow > dataC.daysInARowRecord)
+        {
+            dataC.daysInARowRecord = dataC.daysInARow;
+        }
+
         if (dataC.daysInARow < 8)
         {
-            if (dataC.daysInARow > dataC.daysInARowRecord)
-            {
-                dataC.daysInARowRecord = dataC.daysInARow;
-            }
-
             window.SetActive(true);
             d7window.SetActive(false);
 

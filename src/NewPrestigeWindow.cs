@@ -33,7 +33,7 @@ public class NewPrestigeWindow : MonoBehaviour
     {
         string dayOfMonth;
 
-        switch (dataC.prestigeLvl)
+        switch (dataC.prestigeLvl % 100 / 10 == 1 ? 0 : dataC.prestigeLvl % 10)
         {
             case 1: dayOfMonth = "st"; break;
             case 2: dayOfMonth = "nd"; break;

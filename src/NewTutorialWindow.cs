@@ -165,7 +165,7 @@ public class NewTutorialWindow : MonoBehaviour {
 		mask.GetComponent<RectTransform>().sizeDelta = mask_sizes[number];
 		frame.transform.position = mask_positions[number];
 		frame.GetComponent<RectTransform>().sizeDelta = new Vector2(mask_sizes[number].x + 7f, mask_sizes[number].y + 7f);
-		if(dataC.tutorials_0_completed[numberOfText] == 0){
+		if(numberOfWindow == 0 && dataC.tutorials_0_completed[numberOfText] == 0){
 			GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Tutorial:" + numberOfWindow + ":" + numberOfText);
 			dataC.tutorials_0_completed[numberOfText] = 1;
 			SaveTutorialData();

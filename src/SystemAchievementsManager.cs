@@ -29,7 +29,7 @@ public class SystemAchievementsManager : MonoBehaviour
     //====================================
     //====================================
 
-    void login()
+    void login(System.Action onSignedIn = null)
     {
         Social.localUser.Authenticate((bool success) =>
         {
@@ -40,6 +40,7 @@ public class SystemAchievementsManager : MonoBehaviour
                     "\nUser ID: " + Social.localUser.id +
                     "\nIsUnderage: " + Social.localUser.underage;
                 Debug.Log(userInfo);
+                onSignedIn?.Invoke();
 
                 Social.LoadAchievementDescriptions(descriptions =>
                 {
@@ -79,8 +80,7 @@ public class SystemAchievementsManager : MonoBehaviour
     {
         if(!Social.localUser.authenticated)
         {
-            login();
-            Social.ShowAchievementsUI();
+            login(Social.ShowAchievementsUI);
         }
         else
         {
