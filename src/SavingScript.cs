@@ -67,7 +67,6 @@ public class SavingScript : MonoBehaviour
         ui.UpdateUIEvent();
 
         LoadTime();
-        dataC.CountOfflineIncome();
 
         if (secondsDifference > 0 && dataC.income_offline > 0)
         {
@@ -125,7 +124,6 @@ public class SavingScript : MonoBehaviour
             {
                 LoadTime();
                 LoadAllData();
-                dataC.CountOfflineIncome();
 
                 ui.CHeckPriceEvent();
                 ui.UpdateUIEvent();
@@ -399,6 +397,10 @@ public class SavingScript : MonoBehaviour
         {
             loadAllDataEvent();
         }
+        // The offline income of the loaded businesses, which the boosts below add to.
+        dataC.CountOfflineIncome();
+        income_offline_multiplier_tvAD = 0;
+        income_offline_multiplier_x2 = 0;
 
         tvADCounter = LoadInt("E0", 0);
         x2BonusCounter = LoadInt("E1", 0);
@@ -408,11 +410,11 @@ public class SavingScript : MonoBehaviour
             if (secondsDifference <= tvADCounter)
             {
                 tvADCounter -= secondsDifference;
-                income_offline_multiplier_tvAD = dataC.income_offline * secondsDifference;
+                income_offline_multiplier_tvAD = dataC.income_offline;
             }
             else
             {
-                income_offline_multiplier_tvAD = dataC.income_offline * tvADCounter;
+                income_offline_multiplier_tvAD = dataC.income_offline * tvADCounter / secondsDifference;
                 tvADCounter = 0;
             }
 
@@ -423,11 +425,11 @@ public class SavingScript : MonoBehaviour
             if (secondsDifference <= x2BonusCounter)
             {
                 x2BonusCounter -= secondsDifference;
-                income_offline_multiplier_x2 = dataC.income_offline * secondsDifference;
+                income_offline_multiplier_x2 = dataC.income_offline;
             }
             else
             {
-                income_offline_multiplier_x2 = dataC.income_offline * x2BonusCounter;
+                income_offline_multiplier_x2 = dataC.income_offline * x2BonusCounter / secondsDifference;
                 x2BonusCounter = 0;
             }
         }

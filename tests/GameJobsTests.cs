@@ -161,6 +161,7 @@ public class GameJobsTests
         Assert.Equal(earnings, game.Data.income_offline, 6);
         Assert.Matches("Canvas/Welcome/TimeAway: 02:00:0[0-2]", screen);
         Assert.Contains("Canvas/Welcome/Earnings: <sprite=2> 76.36K", screen);
+        SavingScript.Instance.x2BonusCounter = 3600; // the store's x2 for the first of the next two hours away
         game.Do("tap Welcome/Collect");
         Assert.Equal(money + earnings, game.Data.money, 6);
         Assert.DoesNotContain("Canvas/Welcome", game.Screen);
@@ -169,7 +170,8 @@ public class GameJobsTests
         money = game.Data.money;
         game.Do("tap Welcome/Double");
         game.Do("wait 1");
-        Assert.InRange(game.Data.money - money - 2 * earnings, 0, 50); // and a second of income
+        Assert.InRange(game.Data.money - money - 3 * earnings, 0, 50); // x2 for half the time, and a second of income
+        Assert.Equal(0, SavingScript.Instance.x2BonusCounter);
         Assert.DoesNotContain("Canvas/Welcome", game.Screen);
         Assert.Empty(Engine.LoggedExceptions);
     }
