@@ -138,7 +138,7 @@ public class MyADManager : MonoBehaviour, IRewardedVideoAdListener
         {
             ShowMessage(LocalizationManager.GetTranslation("AD MESSAGE NOT LOADED"), 0);
 
-            if (m_placementName == "rewarded_FinishUpgrade")
+            if (placementName == "rewarded_FinishUpgrade")
             {
                 upgradescontroller.upgradePanels[upgradePanelNumber].ResumeAdCallback();
             }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using AppodealAds.Unity.Api;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
@@ -88,6 +89,17 @@ public class PanelJobsTests
         Assert.Contains("UpgradeRow(Clone)/Level: LVL 2", game.Screen);
         Assert.Equal(0, game.Data.ad_tickets);
         Assert.Equal(4, game.Data.buildings[0].upgradesMultiplier);
+
+        // No ticket and no ad loaded, after another placement's ad: the message, and the timer runs on.
+        game.Do("tap UpgradeRow(Clone)/Upgrade");
+        MyADManager.Instance.m_placementName = "rewarded_tvAD";
+        Appodeal.setRewardedVideoCallbacks(null);
+        Appodeal.show(Appodeal.REWARDED_VIDEO, "elsewhere"); // uses the loaded ad up, with no cache after it
+        Appodeal.setRewardedVideoCallbacks(MyADManager.Instance);
+        game.Do("tap UpgradeRow(Clone)/FinishNow");
+        Assert.Contains(LocalizationManager.GetTranslation("AD MESSAGE NOT LOADED"), game.Screen);
+        game.Do("wait 180");
+        Assert.Contains("UpgradeRow(Clone)/Level: LVL 3", game.Screen);
     }
 
     [Fact]
