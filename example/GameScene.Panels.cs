@@ -42,14 +42,14 @@ public static partial class GameScene
             upgrades.contentParent = Ui("List", panelUpgrades).GetComponent<RectTransform>();
             upgrades.yOffset = 200;
             upgrades.b0yOffset = 100;
-            Sprite[] icons = Sprites("UpgradeIcon", 11);
+            Sprite[] icons = Sprites("UpgradeIcon", 10);
             // One upgrade per business, BANK's (9) doubles every business; price x8 a level.
-            upgrades.upgradesData = Enumerable.Range(0, 11).Select(i => new Upgradescontroller.Upgrade
+            upgrades.upgradesData = Enumerable.Range(0, 10).Select(i => new Upgradescontroller.Upgrade
             {
-                objectToUpgradeNumber = i < 10 ? i : 0,
+                objectToUpgradeNumber = i,
                 title = "UPGRADE_TITLE_" + i,
                 description = "UPGRADE_DESCRIPTION_" + i,
-                startPrice = 1000 * System.Math.Pow(30, i < 10 ? i : 0),
+                startPrice = 1000 * System.Math.Pow(30, i),
                 multiplier = 8,
                 global = i == 9,
                 icon = icons[i],

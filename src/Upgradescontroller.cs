@@ -80,7 +80,7 @@ public class Upgradescontroller : MonoBehaviour
     void SpawnPanels()
     {
         int L = 0;
-        for (int i = 0; i < upgradesData.Length - 1; i++)
+        for (int i = 0; i < upgradesData.Length; i++)
         {
             GameObject p;
             p = Instantiate(upgradePanelPrefab, Vector2.zero, Quaternion.identity);
@@ -111,7 +111,7 @@ public class Upgradescontroller : MonoBehaviour
 
     public void ReloadPanels()
     {
-        for (int i = 0; i < upgradesData.Length - 1; i++)
+        for (int i = 0; i < upgradesData.Length; i++)
         {
             // Panel i is shown only when building i has been bought, so buildings and upgrades
             // share one index.
