@@ -35,9 +35,10 @@ public class Notifications : MonoBehaviour {
         System.TimeSpan giftTime = savingScript.giftDate.Add(System.TimeSpan.FromHours(24)).Subtract(System.DateTime.Now);
 
         NotificationManager.SendWithAppIcon(System.TimeSpan.FromSeconds(7200), "We miss you, Boss!", "You have " + ui.IntegerSystem(dataC.money + dataC.income_all * 7200, true) + "  money to collect!", new Color(0, 0.6f, 1), NotificationIcon.Message);
-        NotificationManager.SendWithAppIcon(System.TimeSpan.FromSeconds(21600), "We miss you, Boss!", "You have " + ui.IntegerSystem(dataC.money + dataC.income_all * 43200, true) + " money to build your tower much higher!", new Color(0, 0.6f, 1), NotificationIcon.Message);
+        NotificationManager.SendWithAppIcon(System.TimeSpan.FromSeconds(21600), "We miss you, Boss!", "You have " + ui.IntegerSystem(dataC.money + dataC.income_all * 21600, true) + " money to build your tower much higher!", new Color(0, 0.6f, 1), NotificationIcon.Message);
         NotificationManager.SendWithAppIcon(System.TimeSpan.FromSeconds(86400), "We miss you, Boss!", "You have " + ui.IntegerSystem(dataC.money + dataC.income_all * 86400, true) + " money in your pocket!", new Color(0, 0.6f, 1), NotificationIcon.Message);
-        NotificationManager.SendWithAppIcon(giftTime, "Daily Reward!", "Boss! You have daily reward!", new Color(0, 0.6f, 1), NotificationIcon.Message);
+        if (giftTime > System.TimeSpan.Zero)
+            NotificationManager.SendWithAppIcon(giftTime, "Daily Reward!", "Boss! You have daily reward!", new Color(0, 0.6f, 1), NotificationIcon.Message);
 
     }
 

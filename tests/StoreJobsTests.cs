@@ -518,6 +518,7 @@ public class StoreJobsTests
         Assert.Equal(new[] { 2.0, 6, 24 }, scheduled.Take(3).Select(n => n.Delay.TotalHours));
         double money = game.Data.money, income = Income(game);
         Assert.Equal("You have " + Money(money + income * 7200) + "  money to collect!", scheduled[0].Message);
+        Assert.Equal("You have " + Money(money + income * 21600) + " money to build your tower much higher!", scheduled[1].Message);
         Assert.Equal("You have " + Money(money + income * 86400) + " money in your pocket!", scheduled[2].Message);
         Assert.Equal("Daily Reward!", scheduled[3].Title);
         Assert.Equal(4, scheduled.Count);
