@@ -900,9 +900,8 @@ public class DataContainer : MonoBehaviour
                 Vector2 pos = new Vector2(personsSpawn.transform.position.x + randomPos, personsSpawn.transform.position.y);
                 GameObject person = Instantiate(persons_prefab[personsType[i]], pos, Quaternion.identity);
 
-                person.GetComponent<PersonController>().targetFloor =
-                    UnityEngine.Random.Range(0, numberOfFloorsInOneTower[persons[i]]);
                 persons[i] = UnityEngine.Random.Range(0, numberOfFloorsInOneTower[persons[i]]);
+                person.GetComponent<PersonController>().targetFloor = persons[i];
                 person.GetComponent<PersonController>().targetTower = floors[persons[i]];
                 personsTowerTarget[i] = floors[persons[i]];
 
@@ -1233,7 +1232,7 @@ public class DataContainer : MonoBehaviour
 
         for (int i = 0; i < floors.Count; i++)
         {
-            savingScript.SaveInt(floors[i], "C1E" + i);
+            savingScript.SaveInt(floors[i], "C1D" + i);
         }
 
         for (int i = 0; i < floors_0.Count; i++)
@@ -1421,7 +1420,7 @@ public class DataContainer : MonoBehaviour
 
         for (int i = 0; i < numberOfFloors; i++)
         {
-            floors.Add(savingScript.LoadInt("C1E" + i, 0));
+            floors.Add(savingScript.LoadInt("C1D" + i, 0));
         }
 
         for (int i = 0;i < numberOfFloorsInOneTower.Count;i++)
@@ -1504,51 +1503,61 @@ public class DataContainer : MonoBehaviour
         for (int i = 0; i < numberOfFloorsInOneTower[0]; i++)
         {
             floors_0.Add(savingScript.LoadInt("C1E0" + i, 0));
+            interiors_0.Add(savingScript.LoadInt("Ci1E0" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[1]; i++)
         {
             floors_1.Add(savingScript.LoadInt("C1E1" + i, 0));         
+            interiors_1.Add(savingScript.LoadInt("Ci1E1" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[2]; i++)
         {
             floors_2.Add(savingScript.LoadInt("C1E2" + i, 0));
+            interiors_2.Add(savingScript.LoadInt("Ci1E2" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[3]; i++)
         {
             floors_3.Add(savingScript.LoadInt("C1E3" + i, 0));
+            interiors_3.Add(savingScript.LoadInt("Ci1E3" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[4]; i++)
         {
             floors_4.Add(savingScript.LoadInt("C1E4" + i, 0));
+            interiors_4.Add(savingScript.LoadInt("Ci1E4" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[5]; i++)
         {
             floors_5.Add(savingScript.LoadInt("C1E5" + i, 0));
+            interiors_5.Add(savingScript.LoadInt("Ci1E5" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[6]; i++)
         {
             floors_6.Add(savingScript.LoadInt("C1E6" + i, 0));
+            interiors_6.Add(savingScript.LoadInt("Ci1E6" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[7]; i++)
         {
             floors_7.Add(savingScript.LoadInt("C1E7" + i, 0));
+            interiors_7.Add(savingScript.LoadInt("Ci1E7" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[8]; i++)
         {
             floors_8.Add(savingScript.LoadInt("C1E8" + i, 0));
+            interiors_8.Add(savingScript.LoadInt("Ci1E8" + i, 0));
         }
 
         for (int i = 0; i < numberOfFloorsInOneTower[9]; i++)
         {
             floors_9.Add(savingScript.LoadInt("C1E9" + i, 0));
+            interiors_9.Add(savingScript.LoadInt("Ci1E9" + i, 0));
         }
 
         AddFloorOnStart();

@@ -25,7 +25,7 @@ public class SerializatorBinary
         var binaryFormatter = new BinaryFormatter();
         binaryFormatter.Binder = new DataStateBinder();
         // FileMode.Open throws if the file does not exist.
-        var fileStream = new FileStream(dataPath, FileMode.Open);
+        using var fileStream = new FileStream(dataPath, FileMode.Open);
 
         DataState output = (DataState)binaryFormatter.Deserialize(fileStream);
         fileStream.Close();
