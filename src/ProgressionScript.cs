@@ -331,7 +331,8 @@ public class ProgressionScript : MonoBehaviour
 
     public void ClickPopUp()
     {
-        stacksSpawnPoints.RemoveAt(stacksSpawnPoints.Count - 1);
+        if (stacksSpawnPoints.Count > 0)
+            stacksSpawnPoints.RemoveAt(stacksSpawnPoints.Count - 1);
 
         if (stacksSpawnPoints.Count == 0)
         {
@@ -418,7 +419,7 @@ public class ProgressionScript : MonoBehaviour
                     float loops = Mathf.Floor(savingScript.secondsDifference / productionTime);
 
                     // calculate first decreased timer
-                    actualTime = savingScript.secondsDifference - loops * productionTime;
+                    actualTime = productionTime - (savingScript.secondsDifference - loops * productionTime);
 
                     // calculate income
                     double secTimer = loops * income;

@@ -282,6 +282,7 @@ public class ProgressionUIPanel : MonoBehaviour, IPointerClickHandler
                 {
                     upgradePrice += progressionScript.upgradeStartPrice *
                                Math.Pow(progressionScript.upgradePriceMultiplier, progressionScript.lvl + iteration);
+                    iteration++;
                 }
             }            
 
