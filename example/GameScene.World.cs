@@ -191,6 +191,8 @@ public static partial class GameScene
         movement.cameraOffsetUP = 600;
         movement.SmoothTime = 0.5f;
         movement.panel_map = Ui("Cities", mapPanel);
+        // At rest the map stands at 0 (the canvas's corner), the middle of its bounds.
+        ((RectTransform)movement.panel_map.transform).anchoredPosition = new Vector2(-Screen.width / 2, -Screen.height / 2);
         Sprite starOn = new Sprite("StarActive"), starOff = new Sprite("StarInactive");
         for (int i = 0; i < Cities.Length; i++)
         {

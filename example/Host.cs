@@ -190,7 +190,7 @@ public static class Host
         Engine.Frame(); // a frame with the fingers lifted ends the gesture
     }
 
-    static void Fingers(Vector2[] points, TouchPhase phase)
+    public static void Fingers(Vector2[] points, TouchPhase phase)
     {
         Engine.Touches = points.Select((p, n) => new UnityEngine.Touch { fingerId = n, position = p, phase = phase }).ToArray();
         Engine.MousePosition = points[0];

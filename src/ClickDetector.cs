@@ -61,7 +61,7 @@ public class ClickDetector : MonoBehaviour
 
     public bool canMove = true;
 
-    float minMoveDistance = Screen.width / 50;
+    float minMoveDistance;
 
     public float orthoZoomSpeed = 1f;
     public float cameraMinSize = 274f;
@@ -71,6 +71,7 @@ public class ClickDetector : MonoBehaviour
     {
         instance = this;
         dataC = DataContainer.Instance;
+        minMoveDistance = Screen.width / 50;
     }
 
     void Start()
@@ -166,9 +167,10 @@ public class ClickDetector : MonoBehaviour
         if (Input.touchCount == 1 && uitouched == false)
         {
             var touch = Input.GetTouch(0);
-            if (touch.phase == TouchPhase.Began)
+            // A finger left on the screen after a pinch starts its drag where it is.
+            if (touch.phase == TouchPhase.Began || zooming)
             {
-                cam_startPos = (Camera.main.ScreenToWorldPoint(Input.mousePosition));
+                cam_endPos = cam_startPos = (Camera.main.ScreenToWorldPoint(Input.mousePosition));
                 _underInertia = false;
             }
 

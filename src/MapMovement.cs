@@ -55,7 +55,8 @@ public class MapMovement : MonoBehaviour
 
             if (touch.phase == TouchPhase.Began)
             {
-                cam_startPos = Input.mousePosition;
+                // Measured from where the map stands, so a drag moves it on from there.
+                cam_startPos = Input.mousePosition - panel_map.transform.position;
                 _underInertia = false;
             }
 

@@ -44,7 +44,7 @@ public class UfoController : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
 			if (hit.collider != null) {
-				if (hit.collider.gameObject.CompareTag("UFO") && !EventSystem.current.IsPointerOverGameObject()) {
+				if (hit.collider.gameObject == gameObject && !EventSystem.current.IsPointerOverGameObject()) {
                     UFOHit();
                 }
 			} 

@@ -340,6 +340,16 @@ public class GameJobsTests
         game.Do("wait 3");
         Assert.InRange(CameraAt.x, 285 - 6, 285 + 6); // at the office, give or take the shake
 
+        // After a pinch one finger lifts and the other moves 50 px left: the camera follows it alone.
+        float before = CameraAt.x;
+        Vector2 left = new Vector2(400, 960), right = new Vector2(700, 960);
+        Host.Fingers(new[] { left, right }, TouchPhase.Began);
+        Host.Fingers(new[] { left, right + new Vector2(50, 0) }, TouchPhase.Moved);
+        Host.Fingers(new[] { left }, TouchPhase.Moved);
+        Host.Fingers(new[] { left - new Vector2(50, 0) }, TouchPhase.Moved);
+        Host.Touch(left - new Vector2(50, 0));
+        Assert.InRange(CameraAt.x - before, 1, 60);
+
         Assert.DoesNotContain("fps)", game.Screen);
         UI.Instance.showFPS = true;
         game.Do("wait 1");
@@ -450,6 +460,8 @@ public class GameJobsTests
         GameObject cities = Live("Cities")[0];
         game.Do("drag 500 900 600 1000");
         Assert.Equal(new Vector3(100, 100, -10), cities.transform.position);
+        game.Do("drag 500 900 550 900"); // a second drag moves on from there
+        Assert.Equal(new Vector3(150, 100, -10), cities.transform.position);
         game.Do("drag 500 900 1500 -900");
         Assert.Equal(new Vector3(300, -600, -10), cities.transform.position);
         game.Do("tap Map/Close");

@@ -378,6 +378,16 @@ public class StoreJobsTests
         Assert.Contains("Canvas/AdMessage/Text: " + T("AD MESSAGE FINISH UFO"), game.Screen);
         Gained(game, income * 75, money);
         Assert.Equal(4, game.Data.ufoTaps);
+
+        // Two UFOs on screen: a touch takes the one touched only.
+        game.Do("tap AdMessage/OK");
+        game.Do("wait 90");
+        GameObject first = Engine.Objects.First(o => o.name == "Ufo(Clone)");
+        UnityEngine.Object.Instantiate(UI.Instance.prefab_ufo, first.transform.position - new Vector3(0, 100, 0), Quaternion.identity);
+        game.Do("touch Ufo(Clone)#1");
+        game.Do("wait 1");
+        Assert.Equal(5, game.Data.ufoTaps);
+        Assert.Single(Engine.Objects, o => o.name == "Ufo(Clone)");
         Assert.Empty(Engine.LoggedExceptions);
     }
 
