@@ -38,6 +38,7 @@ public class BuildingConstructController : MonoBehaviour
         {
             // The counter is reset before hiding, so a reactivated site needs five taps again.
             taps = 0;
+            ren.sprite = sprite_construct_n;
             gameObject.SetActive(false);
         }
     }

@@ -45,8 +45,8 @@ public class ButtonPressController : MonoBehaviour, IPointerDownHandler, IPointe
         if (button.interactable)
         {
             // When the pointer was released outside the button, PointerExit has already lifted the
-            // child.
-            if (!exited)
+            // child, unless a drag had cleared pressed first.
+            if (!exited || !pressed)
             {
                 if (iconDown)
                 {
