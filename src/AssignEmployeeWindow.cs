@@ -515,7 +515,6 @@ public class AssignEmployeeWindow : MonoBehaviour
 
     private string ConvertTextToLocalized(string text_input)
     {
-        string _localizedText = LocalizationManager.GetTranslation(text_input);
-        return _localizedText;
+        return LocalizationManager.GetTranslation(text_input);
     }
 }

@@ -94,8 +94,7 @@ public class BonusesPanelController : MonoBehaviour
         {
             var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
             window.transform.SetParent(hud.transform, false);
-            Vector2 spawnPosition = new Vector2(0, 0);
-            window.GetComponent<RectTransform>().anchoredPosition = spawnPosition;
+            window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             window.GetComponent<NewBonusWindow>().SetWindow(golden);
             dataC.RemoveDiamonds(50 * price);
             dataC.buyedBonuses++;
@@ -113,8 +112,7 @@ public class BonusesPanelController : MonoBehaviour
         {
             var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
             window.transform.SetParent(hud.transform, false);
-            Vector2 spawnPosition = new Vector2(0, 0);
-            window.GetComponent<RectTransform>().anchoredPosition = spawnPosition;
+            window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             window.GetComponent<NewBonusWindow>().SetWindow(golden);       
             // Spends one free box; the price label is refreshed so it switches to the diamond
             // price once none remain.

@@ -85,8 +85,7 @@ public class MainMenu : MonoBehaviour
     {
         GameObject obj = Instantiate(prefab_cloudStorageWindow, Vector2.zero, Quaternion.identity);
         obj.transform.SetParent(ui.canvas.transform, false);
-        Vector2 pos = new Vector2(0, 0);
-        obj.GetComponent<RectTransform>().anchoredPosition = pos;
+        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
     }
 
     public void Notifications()

@@ -155,8 +155,7 @@ public class NewBusinessTimePanel : MonoBehaviour
         GameObject profitWindow = Instantiate(prefab_Window_Profit, Vector2.zero, Quaternion.identity);
         profitWindow.transform.SetParent(ui.hud.transform, false);
 
-        Vector2 windowPos = new Vector2(0, 0);
-        profitWindow.GetComponent<RectTransform>().anchoredPosition = windowPos;
+        profitWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         profitWindow.GetComponent<NewBusinessTimeProfitWindow>().SetWindow(income_all);
 
         dataC.b_Time_multiplier = 1;

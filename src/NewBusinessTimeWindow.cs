@@ -48,8 +48,7 @@ public class NewBusinessTimeWindow : MonoBehaviour
         GameObject businessTimePanel = Instantiate(prefab_panel_businessTime, Vector2.zero, Quaternion.identity);
         businessTimePanel.transform.SetParent(hud.transform, false);
 
-        Vector2 windowPos = new Vector2(0, 0);
-        businessTimePanel.GetComponent<RectTransform>().anchoredPosition = windowPos;
+        businessTimePanel.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         dataC.CountAllIncome();
         businessTimePanel.GetComponent<NewBusinessTimePanel>().SetWindow(dataC.income_all * dataC.b_Time_multiplier / 100, x5);
 

@@ -422,17 +422,13 @@ public class ProgressionScript : MonoBehaviour
                     actualTime = productionTime - (savingScript.secondsDifference - loops * productionTime);
 
                     // calculate income
-                    double secTimer = loops * income;
-
-                    return secTimer;
+                    return loops * income;
                 }
                 else
                 {
                     float remainderSec = savingScript.secondsDifference - actualTime;
                     actualTime = productionTime - remainderSec;
-                    double secTimer = income;
-
-                    return secTimer;
+                    return income;
                 }
             }
         }

@@ -222,10 +222,8 @@ public class ProgressionUIPanel : MonoBehaviour, IPointerClickHandler
 
     private void UpdateLvlSlider()
     {
-        float val = (float)(progressionScript.lvl - progressionScript.masterlvl*25* progressionScript.masterlvl_multiplier) / 
+        slider_lvl.value = (float)(progressionScript.lvl - progressionScript.masterlvl*25* progressionScript.masterlvl_multiplier) / 
             (float)(((progressionScript.masterlvl + 1) * (25* progressionScript.masterlvl_multiplier)) - progressionScript.masterlvl * 25* progressionScript.masterlvl_multiplier);
-
-        slider_lvl.value = val;
     }  
 
     public void ActivateAnimSlider()

@@ -151,8 +151,7 @@ public class SavingScript : MonoBehaviour
         currentDate = DateTime.Now;
         if (SaveSystem.HasKey("DateString"))
         {
-            long temp = Convert.ToInt64(SaveSystem.GetString("DateString"));
-            oldDate = DateTime.FromBinary(temp);
+            oldDate = DateTime.FromBinary(Convert.ToInt64(SaveSystem.GetString("DateString")));
 
             //TimeSpan units
             TimeSpan difference = currentDate.Subtract(oldDate);
@@ -177,8 +176,7 @@ public class SavingScript : MonoBehaviour
 
     public int LoadInt(string name, int defaultValue = 0)
     {
-        int defaultNum = defaultValue;
-        return SaveSystem.GetInt(name, defaultNum);
+        return SaveSystem.GetInt(name, defaultValue);
     }
 
     public void SaveFloat(float integer, string name)
@@ -270,8 +268,7 @@ public class SavingScript : MonoBehaviour
         currentDate = DateTime.Now;
         if (SaveSystem.HasKey("DateString"))
         {
-            long temp = Convert.ToInt64(SaveSystem.GetString("DateString"));
-            oldDate = DateTime.FromBinary(temp);
+            oldDate = DateTime.FromBinary(Convert.ToInt64(SaveSystem.GetString("DateString")));
 
             //TimeSpan units
             TimeSpan difference = currentDate.Subtract(oldDate);
@@ -299,8 +296,7 @@ public class SavingScript : MonoBehaviour
         currentDate = DateTime.Now;
         if (SaveSystem.HasKey("GiftDateString"))
         {
-            long temp = Convert.ToInt64(SaveSystem.GetString("GiftDateString"));
-            giftDate = DateTime.FromBinary(temp);
+            giftDate = DateTime.FromBinary(Convert.ToInt64(SaveSystem.GetString("GiftDateString")));
         }
         else
         {
@@ -309,8 +305,7 @@ public class SavingScript : MonoBehaviour
 
         if (SaveSystem.HasKey("DateString"))
         {
-            long temp = Convert.ToInt64(SaveSystem.GetString("DateString"));
-            oldDate = DateTime.FromBinary(temp);
+            oldDate = DateTime.FromBinary(Convert.ToInt64(SaveSystem.GetString("DateString")));
 
             //TimeSpan units
             TimeSpan difference = currentDate.Subtract(oldDate);

@@ -214,7 +214,6 @@ public class StaffPanelButtonsController : MonoBehaviour {
 
     private string ConvertTextToLocalized(string text_input)
     {
-        string input = I2.Loc.LocalizationManager.GetTranslation(text_input);
-        return input;
+        return I2.Loc.LocalizationManager.GetTranslation(text_input);
     }
 }

@@ -118,8 +118,7 @@ public class StaffPanelController : MonoBehaviour
             GameObject newEmployeeWindow = Instantiate(newEmployeeWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
             //Parent the newEmployeeWindow  to hud.
             newEmployeeWindow.transform.SetParent(hud.transform, false);
-            Vector2 pos1 = new Vector2(0.0f, 0.0f);
-            newEmployeeWindow.GetComponent<RectTransform>().anchoredPosition = pos1;
+            newEmployeeWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 0.0f);
             SoundController.Instance.PlaySound(1);
             // UNLOCK RANDOM EMPLOYEE ============================ //
             switch (number)
@@ -172,9 +171,7 @@ public class StaffPanelController : MonoBehaviour
 
     private int CheckFloorForEmployee(int floorType)
     {
-        int c = UnityEngine.Random.Range(0, dataC.numberOfFloorsInOneTower.Max());
-
-        return c;
+        return UnityEngine.Random.Range(0, dataC.numberOfFloorsInOneTower.Max());
     }
     private void RandomEmployee(int lvlMin, int lvlMax)
     {
@@ -183,71 +180,62 @@ public class StaffPanelController : MonoBehaviour
         int n_buildingType = UnityEngine.Random.Range(0, 10);
         int n_lvl = UnityEngine.Random.Range(lvlMin, lvlMax);
 
-        int r1 = UnityEngine.Random.Range(0, 3);
-        int r2 = UnityEngine.Random.Range(0, 3);
-        int r3 = -1;
+        int n_profitType_1 = UnityEngine.Random.Range(0, 3);
+        int n_profitType_2 = UnityEngine.Random.Range(0, 3);
+        int n_assigned = -1;
 
-        while (r2 == r1)
+        while (n_profitType_2 == n_profitType_1)
         {
-            r2 = UnityEngine.Random.Range(0, 3);
+            n_profitType_2 = UnityEngine.Random.Range(0, 3);
         }
-        int r4 = UnityEngine.Random.Range(0, 3);
-        while (r4 == r2 || r4 == r1)
+        int n_profitType_3 = UnityEngine.Random.Range(0, 3);
+        while (n_profitType_3 == n_profitType_2 || n_profitType_3 == n_profitType_1)
         {
-            r4 = UnityEngine.Random.Range(0, 3);
+            n_profitType_3 = UnityEngine.Random.Range(0, 3);
         }
 
-        int r5 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
-        int r6 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
-        int r7 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
-
-        int n_assigned = r3;
-        int n_profitType_1 = r1;
-        int n_profitType_2 = r2;
-        int n_profitType_3 = r4;
-
-        int n_profitA_1 = r5;
-        int n_profitA_2 = r6;
-        int n_profitA_3 = r7;
+        int n_profitA_1 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
+        int n_profitA_2 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
+        int n_profitA_3 = UnityEngine.Random.Range(lvlMin * 3, lvlMax * 3);
 
         AddNewEmployeeToList(n_name, n_faceNumber, n_buildingType, n_lvl, n_profitType_1, n_profitType_2, n_profitType_3, n_profitA_1, n_profitA_2, n_profitA_3, n_assigned);
     }
     private void AddNewEmployeeToList(int n_name, int n_faceNumber, int n_buildingType, int n_lvl, int n_profitType_1, int n_profitType_2, int n_profitType_3, int n_profitA_1, int n_profitA_2, int n_profitA_3, int n_assigned)
     {
-        Employee h = new Employee();
-        h.name = n_name;
-        h.faceNumber = n_faceNumber;
-        h.buildingType = n_buildingType;
-        h.lvl = n_lvl;
-        h.assigned = n_assigned;
+        Employee newEmployee = new Employee();
+        newEmployee.name = n_name;
+        newEmployee.faceNumber = n_faceNumber;
+        newEmployee.buildingType = n_buildingType;
+        newEmployee.lvl = n_lvl;
+        newEmployee.assigned = n_assigned;
         if (n_lvl < 3)
         {
-            h.profitType_1 = n_profitType_1;
-            h.profitType_2 = 3;
-            h.profitType_3 = 3;
-            h.profitA_1 = n_profitA_1;
-            h.profitA_2 = 1;
-            h.profitA_3 = 1;
+            newEmployee.profitType_1 = n_profitType_1;
+            newEmployee.profitType_2 = 3;
+            newEmployee.profitType_3 = 3;
+            newEmployee.profitA_1 = n_profitA_1;
+            newEmployee.profitA_2 = 1;
+            newEmployee.profitA_3 = 1;
         }
         else if (n_lvl == 3 || n_lvl == 4)
         {
-            h.profitType_1 = n_profitType_1;
-            h.profitType_2 = n_profitType_2;
-            h.profitType_3 = 3;
-            h.profitA_1 = n_profitA_1;
-            h.profitA_2 = n_profitA_2;
-            h.profitA_3 = 1;
+            newEmployee.profitType_1 = n_profitType_1;
+            newEmployee.profitType_2 = n_profitType_2;
+            newEmployee.profitType_3 = 3;
+            newEmployee.profitA_1 = n_profitA_1;
+            newEmployee.profitA_2 = n_profitA_2;
+            newEmployee.profitA_3 = 1;
         }
         else if (n_lvl == 5)
         {
-            h.profitType_1 = n_profitType_1;
-            h.profitType_2 = n_profitType_2;
-            h.profitType_3 = n_profitType_3;
-            h.profitA_1 = n_profitA_1;
-            h.profitA_2 = n_profitA_2;
-            h.profitA_3 = n_profitA_3;
+            newEmployee.profitType_1 = n_profitType_1;
+            newEmployee.profitType_2 = n_profitType_2;
+            newEmployee.profitType_3 = n_profitType_3;
+            newEmployee.profitA_1 = n_profitA_1;
+            newEmployee.profitA_2 = n_profitA_2;
+            newEmployee.profitA_3 = n_profitA_3;
         }
-        employees.Add(h);
+        employees.Add(newEmployee);
     }
 
     public void AssignStaff(int buildingType)
@@ -256,8 +244,7 @@ public class StaffPanelController : MonoBehaviour
         GameObject assignEmployee = Instantiate(assignEmployee_prefab, Vector2.zero, Quaternion.identity) as GameObject;
         //Parent the assignEmployee window to canvas.
         assignEmployee.transform.SetParent(ui.canvas.transform, false);
-        Vector2 pos1 = new Vector2(0.0f, 0.0f);
-        assignEmployee.GetComponent<RectTransform>().anchoredPosition = pos1;
+        assignEmployee.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 0.0f);
         AssignEmployeeWindow assinWindow= assignEmployee.GetComponent<AssignEmployeeWindow>();
         assinWindow.SetWindow(buildingType);
         //SELECT EMPLOYEES TO SLOTS
@@ -303,8 +290,7 @@ public class StaffPanelController : MonoBehaviour
     }
     private string ConvertTextToLocalized(string text_input)
     {
-        string text_local = I2.Loc.LocalizationManager.GetTranslation(text_input);
-        return text_local;
+        return I2.Loc.LocalizationManager.GetTranslation(text_input);
     }
 
     private void Save()

@@ -246,8 +246,7 @@ public class StaffSelectPanel : MonoBehaviour
 
     private string ConvertTextToLocalized(string text_input)
     {
-        string text_local = I2.Loc.LocalizationManager.GetTranslation(text_input);
-        return text_local;
+        return I2.Loc.LocalizationManager.GetTranslation(text_input);
     }
 
 

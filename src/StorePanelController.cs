@@ -179,8 +179,7 @@ public class StorePanelController : MonoBehaviour
         }
 
         window.transform.SetParent(this.ui.canvas.transform, false);
-        Vector2 pos = new Vector2(0,0);
-        window.GetComponent<RectTransform>().anchoredPosition = pos;
+        window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
 
         if(number == 0)
         {

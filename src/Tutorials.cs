@@ -87,8 +87,7 @@ public class Tutorials : MonoBehaviour
                 if(dataC.income_all == 0){
                     tutorialWindow = Instantiate(prefab_tutorialWindow, Vector2.zero, Quaternion.identity);
                     tutorialWindow.transform.SetParent(canvas.transform, false);
-                    Vector2 position_1 = new Vector2(0,0);
-                    tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+                    tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
                     tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
                 }
             }
@@ -100,8 +99,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_1, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }
@@ -111,8 +109,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_2, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }
@@ -122,8 +119,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_3, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }
@@ -132,8 +128,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_4, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }
@@ -142,8 +137,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_5, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }
@@ -152,8 +146,7 @@ public class Tutorials : MonoBehaviour
         if(tutorialsON){
             tutorialWindow = Instantiate(prefab_tutorialWindow_6, Vector2.zero, Quaternion.identity);
             tutorialWindow.transform.SetParent(canvas.transform, false);
-            Vector2 position_1 = new Vector2(0,0);
-            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = position_1;
+            tutorialWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
             tutorialWindow.GetComponent<NewTutorialWindow>().SetTutorialWindow(0);
         }
     }

@@ -70,8 +70,7 @@ public class UfoController : MonoBehaviour
                 dataC.CountAllIncome();
                 GameObject adWindow = Instantiate(adWindow_prefab, Vector2.zero, Quaternion.identity);
                 adWindow.transform.SetParent(ui.hud.transform, false);
-                Vector2 position = new Vector2(0,0);
-                adWindow.GetComponent<RectTransform>().anchoredPosition = position;
+                adWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);
                 adWindow.GetComponent<NewUFOWindow>().SetWindow();
                 break;
             default:
