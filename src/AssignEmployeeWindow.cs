@@ -334,7 +334,7 @@ public class AssignEmployeeWindow : MonoBehaviour
 
         for (int i = 0; i < staffPanelController.employees.Count; i++)
         {
-            GameObject employePanel = Instantiate(employeePanel_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            GameObject employePanel = Instantiate(employeePanel_prefab, Vector2.zero, Quaternion.identity);
             // Passing false keeps the prefab's local layout values instead of keeping its world
             // position.
             employePanel.transform.SetParent(contentParent.transform, false);

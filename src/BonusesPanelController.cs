@@ -92,7 +92,7 @@ public class BonusesPanelController : MonoBehaviour
         // taken.
         if (dataC.diamonds >= 50 * price && dataC.boxes_bonus == 0)
         {
-            var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity);
             window.transform.SetParent(hud.transform, false);
             window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             window.GetComponent<NewBonusWindow>().SetWindow(golden);
@@ -110,7 +110,7 @@ public class BonusesPanelController : MonoBehaviour
         }       
         else if (dataC.boxes_bonus > 0)
         {
-            var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            var window = Instantiate(newBonusWindow_prefab, Vector2.zero, Quaternion.identity);
             window.transform.SetParent(hud.transform, false);
             window.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             window.GetComponent<NewBonusWindow>().SetWindow(golden);       

@@ -31,10 +31,10 @@ public class CloudGenerator : MonoBehaviour {
     {
         for (int i = 0; i < 6; i++)
         {
-            GameObject tmp_cloud_0 = Instantiate(cloudPrefab_0, CloudSpawner.transform.position, Quaternion.identity) as GameObject;
+            GameObject tmp_cloud_0 = Instantiate(cloudPrefab_0, CloudSpawner.transform.position, Quaternion.identity);
             clouds.Add(tmp_cloud_0);
             tmp_cloud_0.SetActive(false);
-            GameObject tmp_cloud_1 = Instantiate(cloudPrefab_1, CloudSpawner.transform.position, Quaternion.identity) as GameObject;
+            GameObject tmp_cloud_1 = Instantiate(cloudPrefab_1, CloudSpawner.transform.position, Quaternion.identity);
             clouds.Add(tmp_cloud_1);
             tmp_cloud_1.SetActive(false);
         }

@@ -75,7 +75,7 @@ public class NewPurchaseDiamondsWindow : MonoBehaviour
 
         while (true)
         {
-            if (AppodealAds.Unity.Api.Appodeal.isLoaded(128) || AppodealAds.Unity.Api.Appodeal.isPrecache(128))
+            if (AppodealAds.Unity.Api.Appodeal.isLoaded(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO) || AppodealAds.Unity.Api.Appodeal.isPrecache(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO))
             {
                 offlineAdButton_icon.SetActive(true);
                 offlineAdButton_text.SetActive(false);

@@ -275,7 +275,7 @@ public class ProgressionScript : MonoBehaviour
         }
         else
         {
-            incomeMLvlMultiplier *= (double)2;
+            incomeMLvlMultiplier *= 2;
         }
 
         if (productionTime <= 0.5f)

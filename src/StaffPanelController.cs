@@ -115,7 +115,7 @@ public class StaffPanelController : MonoBehaviour
         if (canBuy)
         {
             //Instantiate.
-            GameObject newEmployeeWindow = Instantiate(newEmployeeWindow_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            GameObject newEmployeeWindow = Instantiate(newEmployeeWindow_prefab, Vector2.zero, Quaternion.identity);
             //Parent the newEmployeeWindow  to hud.
             newEmployeeWindow.transform.SetParent(hud.transform, false);
             newEmployeeWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 0.0f);
@@ -241,7 +241,7 @@ public class StaffPanelController : MonoBehaviour
     public void AssignStaff(int buildingType)
     {
         //Instantiate.
-        GameObject assignEmployee = Instantiate(assignEmployee_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+        GameObject assignEmployee = Instantiate(assignEmployee_prefab, Vector2.zero, Quaternion.identity);
         //Parent the assignEmployee window to canvas.
         assignEmployee.transform.SetParent(ui.canvas.transform, false);
         assignEmployee.GetComponent<RectTransform>().anchoredPosition = new Vector2(0.0f, 0.0f);

@@ -120,9 +120,9 @@ public class StorePanelController : MonoBehaviour
 		dataC.CountAllIncome();
         text_diamonds.text = "<sprite=0>" + ui.IntegerSystem(dataC.diamonds, false); 
         text_remainingTickets.text = I2.Loc.LocalizationManager.GetTranslation("REMAINING TICKETS") + ": " + dataC.ad_tickets.ToString();
-        text_boost_1.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem((double)(dataC.income_all * 21600), true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
-        text_boost_2.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem((double)(dataC.income_all * 43200), true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
-        text_boost_3.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem((double)(dataC.income_all * 86400), true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
+        text_boost_1.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem(dataC.income_all * 21600, true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
+        text_boost_2.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem(dataC.income_all * 43200, true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
+        text_boost_3.text = I2.Loc.LocalizationManager.GetTranslation("GET") + " <sprite=2> " + ui.IntegerSystem(dataC.income_all * 86400, true) + " " + I2.Loc.LocalizationManager.GetTranslation("INSTANTLY");
     }
 
     public void OpenBasicPanel()
@@ -155,27 +155,27 @@ public class StorePanelController : MonoBehaviour
     {
         if(number == 0)
         {
-            window = Instantiate(iapWindow_TicketPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_TicketPack_prefab, Vector2.zero, Quaternion.identity);
         }
         else if(number == 1)
         {
-            window = Instantiate(iapWindow_StarterPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_StarterPack_prefab, Vector2.zero, Quaternion.identity);
         }
         else if(number == 2)
         {
-            window = Instantiate(iapWindow_DailyTicketsPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_DailyTicketsPack_prefab, Vector2.zero, Quaternion.identity);
         }
         else if(number == 3)
         {
-            window = Instantiate(iapWindow_DailyDiamondsPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_DailyDiamondsPack_prefab, Vector2.zero, Quaternion.identity);
         }
         else if(number == 5)
         {
-            window = Instantiate(iapWindow_UltraPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_UltraPack_prefab, Vector2.zero, Quaternion.identity);
         }
         else if(number == 6)
         {
-            window = Instantiate(iapWindow_EmployeeIPack_prefab, Vector2.zero, Quaternion.identity) as GameObject;
+            window = Instantiate(iapWindow_EmployeeIPack_prefab, Vector2.zero, Quaternion.identity);
         }
 
         window.transform.SetParent(this.ui.canvas.transform, false);
