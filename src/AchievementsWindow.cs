@@ -119,30 +119,30 @@ public class AchievementsWindow : MonoBehaviour
 
     private void CheckFirstAvailable(int bNumber)
     {
-        int n = 0;
+        int firstAvailable = 0;
         // Walks only the leading run of claimed tiers. With tiers 0 and 1 claimed and tier 2 not,
-        // n ends at 2. A tier claimed after a gap is never reached.
+        // firstAvailable ends at 2. A tier claimed after a gap is never reached.
         for (int i = 0; i < 55; i++)
         {
             if (dataC.achievementsCompletion[bNumber, i] == 1)
             {
-                n = i + 1;
+                firstAvailable = i + 1;
             }
             else
             {
                 break;
             }
         }
-        // With all 55 claimed, n is 55; clamping it to 54 selects the last medal.
-        if (n > 54)
+        // With all 55 claimed, firstAvailable is 55; clamping it to 54 selects the last medal.
+        if (firstAvailable > 54)
         {
-            n = 54;
+            firstAvailable = 54;
         }
 
-        choosedAchievement = n;
+        choosedAchievement = firstAvailable;
         CheckButton();
         CheckDots();
-        medalFrame.transform.position = medals[n].transform.position;
+        medalFrame.transform.position = medals[firstAvailable].transform.position;
     }
 
     private void CheckButton()

@@ -113,9 +113,9 @@ public class ButtonPressController : MonoBehaviour, IPointerDownHandler, IPointe
     /// below 0.49, 8 for 0.49 up to 0.74, and 12 for 0.74 and above. Example: a 9:16 portrait
     /// screen has aspect 0.5625 and moves 8 units.
     /// </summary>
-    public void ChangeIcon(bool p)
+    public void ChangeIcon(bool down)
     {
-        if (p)
+        if (down)
         {
             iconDown = true;
             if (onlyIcon) img_icon.sprite = icon_pressed;

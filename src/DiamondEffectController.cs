@@ -73,10 +73,10 @@ public class DiamondEffectController : MonoBehaviour
             {
                 startTime = 0;
                 dataC.AddDiamonds(diamonds);
-                GameObject obj2 = Instantiate(popupAnim, transform.position + new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), 0), Quaternion.identity);
-                obj2.transform.SetParent(ui.canvas, false);
-                obj2.GetComponent<RectTransform>().anchoredPosition = rectTransform.anchoredPosition;
-                Destroy(obj2, 1.2f);
+                GameObject popup = Instantiate(popupAnim, transform.position + new Vector3(Random.Range(-10, 10), Random.Range(-10, 10), 0), Quaternion.identity);
+                popup.transform.SetParent(ui.canvas, false);
+                popup.GetComponent<RectTransform>().anchoredPosition = rectTransform.anchoredPosition;
+                Destroy(popup, 1.2f);
                 SoundController.Instance.PlaySound(2);
                 gameObject.SetActive(false);
             }

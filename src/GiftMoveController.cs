@@ -8,7 +8,7 @@ public class GiftMoveController : MonoBehaviour
     public Vector3 startPos;
     public Vector3 endPos;
     public float speed;
-    float startTime;
+    float progress;
 
     public GameObject target;
 
@@ -20,14 +20,14 @@ public class GiftMoveController : MonoBehaviour
     private void OnEnable()
     {
         startPos = gameObject.transform.position;
-        startTime = 0;
+        progress = 0;
     }
 
     private void Update()
     {
         if (Vector2.Distance(transform.position, target.transform.position) < 0.1f)
         {
-            startTime = 0;
+            progress = 0;
             gameObject.SetActive(false);
         }
         else
@@ -38,7 +38,7 @@ public class GiftMoveController : MonoBehaviour
 
     void MoveToTarget()
     {
-        transform.position = Vector3.Slerp(startPos, target.transform.position, startTime);
-        startTime += speed;
+        transform.position = Vector3.Slerp(startPos, target.transform.position, progress);
+        progress += speed;
     }
 }

@@ -83,9 +83,9 @@ public class MainMenu : MonoBehaviour
 
     public void ShowCloudStorageWindow()
     {
-        GameObject obj = Instantiate(prefab_cloudStorageWindow, Vector2.zero, Quaternion.identity);
-        obj.transform.SetParent(ui.canvas.transform, false);
-        obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+        GameObject cloudStorageWindow = Instantiate(prefab_cloudStorageWindow, Vector2.zero, Quaternion.identity);
+        cloudStorageWindow.transform.SetParent(ui.canvas.transform, false);
+        cloudStorageWindow.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
     }
 
     public void Notifications()

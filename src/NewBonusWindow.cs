@@ -30,7 +30,7 @@ public class NewBonusWindow : MonoBehaviour
     private int bonusNumber = -1;
 
     private float slider_t;
-    private float tempVal;
+    private float sliderStartValue;
 
     bool animateSlider;
     bool animationWorking;
@@ -155,7 +155,7 @@ public class NewBonusWindow : MonoBehaviour
     {
         animationWorking = true;
         yield return new WaitForSeconds(0.2f);
-        tempVal = sliders[bonusNumber].value;
+        sliderStartValue = sliders[bonusNumber].value;
         animateSlider = true;
         yield return new WaitForSeconds(0.68f);
         animateSlider = false;
@@ -171,7 +171,7 @@ public class NewBonusWindow : MonoBehaviour
 
     private void UpdateSlider()
     {
-        sliders[bonusNumber].value = Mathf.Lerp(tempVal, tempVal + 10, slider_t);
+        sliders[bonusNumber].value = Mathf.Lerp(sliderStartValue, sliderStartValue + 10, slider_t);
         if (slider_t < 1)
         {
             slider_t += Time.deltaTime / 0.5f;

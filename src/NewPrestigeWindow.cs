@@ -31,14 +31,14 @@ public class NewPrestigeWindow : MonoBehaviour
 
     public void SetWindow()
     {
-        string dayOfMonth;
+        string ordinalSuffix;
 
         switch (dataC.prestigeLvl % 100 / 10 == 1 ? 0 : dataC.prestigeLvl % 10)
         {
-            case 1: dayOfMonth = "st"; break;
-            case 2: dayOfMonth = "nd"; break;
-            case 3: dayOfMonth = "rd"; break;
-            default: dayOfMonth = "th"; break;
+            case 1: ordinalSuffix = "st"; break;
+            case 2: ordinalSuffix = "nd"; break;
+            case 3: ordinalSuffix = "rd"; break;
+            default: ordinalSuffix = "th"; break;
         }
 
         if(dataC.prestigeLvl >= 5)
@@ -53,7 +53,7 @@ public class NewPrestigeWindow : MonoBehaviour
             }
         }
 
-        text_title.text = "THE " + dataC.prestigeLvl + dayOfMonth + " TOWER!";
+        text_title.text = "THE " + dataC.prestigeLvl + ordinalSuffix + " TOWER!";
         text_town.text = prestigeSystem.cityNames[prestigeSystem.currentCity];
         text_country.text = prestigeSystem.countryNames[prestigeSystem.currentCity];
         text_profit.text = "+" + ui.IntegerSystem(dataC.prestigeMultiplier, false) + "%";

@@ -179,9 +179,9 @@ public class SavingScript : MonoBehaviour
         return SaveSystem.GetInt(name, defaultValue);
     }
 
-    public void SaveFloat(float integer, string name)
+    public void SaveFloat(float value, string name)
     {
-        SaveSystem.SetFloat(name, integer);
+        SaveSystem.SetFloat(name, value);
     }
 
     public float LoadFloat(string name)
@@ -495,9 +495,9 @@ public class SavingScript : MonoBehaviour
 
     public int[,] loadAnArrayFromString(String s)
     {
-        var data1 = Convert.FromBase64String(s);
-        var ms1 = new MemoryStream(data1);
-        var br = new BinaryReader(ms1);
+        var data = Convert.FromBase64String(s);
+        var ms = new MemoryStream(data);
+        var br = new BinaryReader(ms);
         int rows = br.ReadInt32();
         int columns = br.ReadInt32();
         if (rows < 0 || columns < 0)

@@ -169,7 +169,7 @@ public class StaffPanelController : MonoBehaviour
         UpdateDiamondsText();
     }
 
-    private int CheckFloorForEmployee(int floorType)
+    private int CheckFloorForEmployee(int faceNumber)
     {
         return UnityEngine.Random.Range(0, dataC.numberOfFloorsInOneTower.Max());
     }
@@ -248,14 +248,14 @@ public class StaffPanelController : MonoBehaviour
         AssignEmployeeWindow assinWindow= assignEmployee.GetComponent<AssignEmployeeWindow>();
         assinWindow.SetWindow(buildingType);
         //SELECT EMPLOYEES TO SLOTS
-        int z = 0;
+        int slot = 0;
         for (int i = 0; i < employees.Count; i++)
         {
             if (employees[i].assigned == buildingType)
             {
-                assinWindow.SetSlots(employees[i], z, i);
-                z++;
-                if (z == 3)
+                assinWindow.SetSlots(employees[i], slot, i);
+                slot++;
+                if (slot == 3)
                 {
                     break;
                 }
@@ -307,8 +307,8 @@ public class StaffPanelController : MonoBehaviour
     {
         if (!onceLoaded)
         {
-            int sizeE = savingScript.LoadInt("G0");
-            for (int i = 0; i < sizeE; i++)
+            int employeeCount = savingScript.LoadInt("G0");
+            for (int i = 0; i < employeeCount; i++)
             {
                 employees.Add(savingScript.LoadEmployee(i));
             }

@@ -124,14 +124,14 @@ public class StaffSelectPanel : MonoBehaviour
             }
 
 
-            int z = 0;
+            int slot = 0;
             for (int i = 0; i < staffPanelController.employees.Count; i++)
             {
                 if (staffPanelController.employees[i].assigned == assignEmployeeWindow.buildingType)
                 {
-                    assignEmployeeWindow.SetSlots(staffPanelController.employees[i], z, i);
-                    z++;
-                    if (z == 3)
+                    assignEmployeeWindow.SetSlots(staffPanelController.employees[i], slot, i);
+                    slot++;
+                    if (slot == 3)
                     {
                         break;
                     }
@@ -201,16 +201,16 @@ public class StaffSelectPanel : MonoBehaviour
     private bool CheckifCanAssign()
     {
 
-        int a=0;
+        int assignedCount=0;
         for (int i = 0; i < staffPanelController.employees.Count; i++)
         {
             if(staffPanelController.employees[i].assigned == assignEmployeeWindow.buildingType)
             {
-                a++;
+                assignedCount++;
             }
         }
 
-        switch (a)
+        switch (assignedCount)
         {
             case 0:
                 {

@@ -7,7 +7,7 @@ public class UfoController : MonoBehaviour
     Vector2 startPos;
     Vector2 endPos;
     public float speed;
-    float startTime;
+    float progress;
 
     UI ui;
     DataContainer dataC;
@@ -34,8 +34,8 @@ public class UfoController : MonoBehaviour
     void Update() {
 
         if(Vector2.Distance(transform.position, endPos) > 0.1f){
-            transform.position = Vector3.Lerp(startPos, endPos, startTime);
-            startTime += speed;
+            transform.position = Vector3.Lerp(startPos, endPos, progress);
+            progress += speed;
         } else {
             Destroy(this.gameObject);
         }

@@ -79,27 +79,27 @@ public class Upgradescontroller : MonoBehaviour
 
     void SpawnPanels()
     {
-        int L = 0;
+        int row = 0;
         for (int i = 0; i < upgradesData.Length; i++)
         {
-            GameObject p;
-            p = Instantiate(upgradePanelPrefab, Vector2.zero, Quaternion.identity);
-            p.transform.SetParent(contentParent.transform, false);
+            GameObject panel;
+            panel = Instantiate(upgradePanelPrefab, Vector2.zero, Quaternion.identity);
+            panel.transform.SetParent(contentParent.transform, false);
 
             //Set Position
-            Vector2 position = new Vector2(0f, -yOffset * L - b0yOffset);
-            panels.Add(p);
-            p.GetComponent<RectTransform>().anchoredPosition = position;
-            upgradePanels.Add(p.GetComponent<UpgradesPanel>());
+            Vector2 position = new Vector2(0f, -yOffset * row - b0yOffset);
+            panels.Add(panel);
+            panel.GetComponent<RectTransform>().anchoredPosition = position;
+            upgradePanels.Add(panel.GetComponent<UpgradesPanel>());
 
             upgradePanels[i].UpdateParameters(upgradesData[i].title, upgradesData[i].description, upgradeLvls[i], upgradesData[i].icon, upgradesData[i].objectToUpgradeNumber, i);
 
             // Grows the scroll content to 200 units per spawned panel so the list stays
             // scrollable.
-            contentParent.sizeDelta = new Vector2(760, (L + 1) * 200);
+            contentParent.sizeDelta = new Vector2(760, (row + 1) * 200);
 
             contentParent.anchoredPosition = new Vector2(0f, -1000.078f);
-            L++;
+            row++;
         }
 
         // Panel states are refreshed immediately only when the upgrade screen is the one showing.
