@@ -274,7 +274,7 @@ public class AssignEmployeeWindow : MonoBehaviour
     /// Reverses all three of the employee's bonuses on the building. Profit type 0 divides
     /// staffMultiplier by the amount, type 1 subtracts the amount from lvl, and type 2 multiplies
     /// productionTime by it; any other type leaves the building unchanged. Example: a
-    /// staffMultiplier of 3 and a type 0 amount of 1.5 gives 2.
+    /// staffMultiplier of 6 and a type 0 amount of 3 gives 2.
     /// </summary>
     public void UnAssignProfitsFromBuilding(int slot)
     {

@@ -2,12 +2,12 @@
  * The HUD: the big-number formatter, the buy multiplier, the bottom-bar panels, the HUD buttons and
  * their windows (welcome back, prestige, rate, message, diamonds, map, business time, special
  * offer) and the timed boosts (TV ad, X2, business time, special offer), each a coroutine ticking
- * once a second. Windows come from prefabs under canvas (or hud), except the kept diamonds window
- * and the map. Diamonds and free boxes fly to their counters through DiamondEffectController and
- * GiftMoveController. What the HUD shows at start is set one frame after Start, once SavingScript
- * has loaded the save. The TV-ad allowance left today, the day it was given, whether the day's
- * diamonds are still to claim and the special offer are kept through SavingScript's save and load
- * events.
+ * once a second. Windows come from prefabs under canvas (or hud), except the kept welcome and
+ * diamonds windows and the map. Diamonds and free boxes fly to their counters through
+ * DiamondEffectController and GiftMoveController. What the HUD shows at start is set one frame
+ * after Start, once SavingScript has loaded the save. The TV-ad allowance left today, the day it
+ * was given, whether the day's diamonds are still to claim and the special offer are kept through
+ * SavingScript's save and load events.
  */
 using System;
 using System.Collections;
