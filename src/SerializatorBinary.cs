@@ -27,10 +27,7 @@ public class SerializatorBinary
         // FileMode.Open throws if the file does not exist.
         using var fileStream = new FileStream(dataPath, FileMode.Open);
 
-        DataState output = (DataState)binaryFormatter.Deserialize(fileStream);
-        fileStream.Close();
-
-        return output;
+        return (DataState)binaryFormatter.Deserialize(fileStream);
     }
 
     private sealed class DataStateBinder : SerializationBinder
